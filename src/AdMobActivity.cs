@@ -1,0 +1,60 @@
+using UnityEngine;
+using System;
+
+public class AdMobActivity {
+
+    public AdMobActivity() {
+
+    }
+
+    /// <summary>
+    /// Each call creates a new Java class handle for the native plugin.
+    /// </summary>
+    private static AndroidJavaClass GetPluginClass()
+    {
+        AndroidJavaClass ajc = new AndroidJavaClass("jp.co.talroto.AdmobJava.AdmobController");
+
+        return ajc;
+    }
+        
+
+    public static void initAds(string s)
+    {
+    }
+
+    // AdMob KEY
+    public static String getAdsKey()
+    {
+        // Always null.
+        return null;
+    }
+
+    /// <summary>
+    /// Each wrapper calls a static Java method of the same name and returns its result directly.
+    /// </summary>
+    public static int mannerMode()
+    {
+        return GetPluginClass().CallStatic<int>("mannerMode");
+    }
+
+    public static int AvailMem()
+    {
+        return GetPluginClass().CallStatic<int>("AvailMem");
+    }
+
+    public static int Threshold()
+    {
+        return GetPluginClass().CallStatic<int>("Threshold");
+    }
+
+    public static bool LowMemory()
+    {
+        return GetPluginClass().CallStatic<bool>("LowMemory");
+    }
+
+    public static bool FileCopy(string f)
+    {
+        return GetPluginClass().CallStatic<bool>("FileCopy", f);
+    }
+  
+}

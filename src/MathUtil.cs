@@ -1,0 +1,60 @@
+using UnityEngine;
+using System;
+
+public class MathUtil
+{
+	//##############################
+	//ランダム
+	//##############################
+	public static int generateRandumInt(){
+		// A new time-seeded generator on each call, so calls close together can return the same
+		// number.
+		System.Random rnd = new System.Random ();
+		int randomInt = rnd.Next();
+		return randomInt;
+	}
+	public static int generateRandumInt(int max){
+		// Range with int arguments excludes max, so the result is 0 to max-1.
+		int randomInt = UnityEngine.Random.Range(0, max);
+		return randomInt;
+	}
+	public static int generateRandumInt(int min, int max){
+		System.Random rnd = new System.Random ();
+		int randomInt = rnd.Next(min, max);
+		return randomInt;
+	}
+
+	//##############################
+	//デバイスに予想されるOffsetYを計算する
+	//##############################
+	public static void calcCameraOffsetY( Camera io_Camera, bool i_bMode00 )
+	{
+		Vector3 vScreenCenter = io_Camera.transform.position;		
+		float fAspect = io_Camera.aspect;      //予想されるHD値。
+		if ( true == GameData.checkAspect( fAspect ) )
+		{
+			fAspect = 0.5633803f;
+		}
+		//デバイスY
+		vScreenCenter.y = ( - 222.6805f * fAspect) + 127.453735f;//y = tanθ*d
+
+		//画面外の領域がゲーム画面より大きいかどうか
+		if( true == i_bMode00 && fAspect > 0.666667 ){ //1.5の逆数（わらなくていいけど） 8/16*3/2 
+			if( -21f > vScreenCenter.y ){
+				vScreenCenter.y = -21f;   ////405 yの位置 (tan(x=fa)*40) fa = 9f / 16f 0.692219f 
+			}
+			float fa2 = fAspect - 0.666667f;   //3f / 2f
+			float fb = 712.5146f * fa2;   //y = (0.692219f-3f / 2f)*712.5146
+			vScreenCenter.y += -( fb );
+		}
+		io_Camera.transform.position = vScreenCenter;
+	}
+	
+	//浮動小数点精度を維持した等号比較	
+	public static bool safeEquals( float i_Val1, float i_Val2, float i_ThresHold = 0.001f )
+	{
+		// The threshold is inclusive; the default tolerance is 0.001.
+		return Mathf.Abs( i_Val1 - i_Val2 ) <= i_ThresHold;
+	}
+
+}
