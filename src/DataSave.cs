@@ -343,8 +343,9 @@ public class DataSave {
     /// </summary>
     public void load() {
 
-        // Tries the first slot and falls back to the second. If both fail, the current game state
-        // is saved into both slots, replacing whatever unreadable files are there.
+        // Tries the first slot and falls back to the second; ext_load clears the list, so the second
+        // is checked on its own words. If both fail, the current game state is saved into both
+        // slots, replacing whatever unreadable files are there.
         if (FileIo.ext_load("SaveData1" , saveDataArray))
         {
             setLoad();
@@ -995,8 +996,7 @@ public class DataSave {
     }
 
     /// <summary>
-    /// The (float) casts round deadTime and drugTime to single precision before they are stored
-    /// back in the double fields.
+    /// Refreshes every field init() copies, so a save after this writes the current game state.
     /// </summary>
     public void readGameData() {
 
@@ -1008,7 +1008,7 @@ public class DataSave {
         m_feedDate = gameData.feedDate;
         m_goneDate = gameData.goneDate;
         m_bornDate = gameData.bornDate;
-        m_deadTime = (float)gameData.deadTime;
+        m_deadTime = gameData.deadTime;
         m_woodType = gameData.woodType;
         m_woodDate = gameData.woodDate;
         m_lightType = gameData.lightType;
@@ -1017,13 +1017,22 @@ public class DataSave {
         m_moldStep = gameData.moldStep;
         m_moldDate = gameData.moldDate;
         m_drugType = gameData.drugType;
-        m_drugTime = (float)gameData.drugTime;
+        m_drugTime = gameData.drugTime;
+        m_keepType = gameData.keepType;
+        m_keeyTime = gameData.keepTime;
         m_namekoItems = gameData.namekoItems;
         m_moldItems = gameData.moldItems;
         m_gameFlg = gameData.gameFlag;
         m_bornFlg = gameData.bornFlag;
         m_itemFlg = gameData.itemFlag;
         m_cropFlg = gameData.cropFlag;
+        m_isTelvotroRestored = gameData.isTelvotroRestored;
+        m_LastServerBackUp = gameData.lastServerBackUp;
+        m_telvotroDistgameDate = gameData.telvotroDistgameDate ;
+        m_telvotroDistfeedDate = gameData.telvotroDistfeedDate ;
+        m_telvotroDistgoneDate = gameData.telvotroDistgoneDate ;
+        m_telvotroDistbornDate = gameData.telvotroDistbornDate ;
+        m_telvotroDistmoldDate = gameData.telvotroDistmoldDate ;
 
     }
 

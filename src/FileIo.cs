@@ -125,8 +125,9 @@ public static class FileIo {
         string file_name_header = fileName + "_h";
         string file_name_data = fileName + "_d";
 
-        // Values are appended to the caller's list and the list is not cleared first. The sum and
-        // CRC checks cover the whole list, so the caller should pass an empty one.
+        // The caller's list is cleared first, so the sum and CRC checks cover only this slot's
+        // values even when an earlier slot failed.
+        Lists.Clear();
         uint[] header = new uint[8];
         byte[] a_byte = System.Text.Encoding.Unicode.GetBytes(GAME_DATA_SAVE_MAGIC_NUMBER);
 

@@ -723,11 +723,11 @@ public class GameDataNameko
     }
 
     /// <summary>
-    /// The gap is measured between deadDate values, not bornDate, and Duration makes it absolute,
-    /// so the order of the two does not matter.
+    /// The gap is measured between bornDate values, and Duration makes it absolute, so the order
+    /// of the two does not matter.
     /// </summary>
     private TimeSpan compareByBornData(GameDataNameko item)
     {
-        return (this.deadDate - item.deadDate).Duration();
+        return (this.bornDate - item.bornDate).Duration();
     }
 }

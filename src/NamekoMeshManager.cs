@@ -109,6 +109,15 @@ public class NamekoMeshManager : PMOneDrawMeshManagerBase
 	}
 
 	/// <summary>
+	/// getInstanceの添字(成長中・収穫中)
+	/// </summary>
+	public static class TYPE_ENUM
+	{
+		public const int GROW = 0;
+		public const int HARVEST = 1;
+	}
+
+	/// <summary>
 	/// ストック追加時の基準数
 	/// </summary>
 	private const int ADD_SPRITE_NUM_FIRST = 30;

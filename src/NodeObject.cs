@@ -8,6 +8,17 @@ using System.Collections;
 public class NodeObject
 {
 	public string parent;
+
+	/// <summary>
+	/// sizeの添字(UVの左上X, 左上Y, 幅, 高さの並び)
+	/// </summary>
+	public enum TEXTURE_UV
+	{
+		RIGHT_UP = 1,
+		LEFT_UP = 2,
+		LEFT_BUTTOM = 3,
+	}
+
 	public NodeObject()
 	{
 

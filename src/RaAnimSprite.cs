@@ -458,7 +458,7 @@ public class RaAnimSprite : RaSpriteBase
 			// A layer with no entry for this frame keeps whatever it held from the previous frame.
 			if (FrameParams.TryGetValue( player.frame, out param))
 			{
-				if (param.classType == RaAnimData.FrameParamBase.TYPE.T_POLYGON)
+				if (param.classType == RaAnimData.FrameParamBase.TYPE.T_MESH)
 				{
 					//スプライトは４頂点固定で矩形のみの為、４頂点ごとにキャストして頂点ＵＶ色を更新する。
 					_updateMesh(destMesh, i, (RaAnimData.FrameParamMesh)param, z);

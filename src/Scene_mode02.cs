@@ -1000,9 +1000,9 @@ public class Scene_mode02 : MonoBehaviour
 				sceneWork.setMotionTimer(mm);
 				
 				// メッセージをだす
-				string message = TextUtil.getTargetString("mode02.なめコンプリート");
+				string compMessage = TextUtil.getTargetString("mode02.なめコンプリート");
 				// 引数：横位置・縦位置・横位置調整・縦位置調整・背景テクスチャサイズ・メッセージテキスト
-				GetComponent<Scene_mode_base>().seqDialogProcess(2,2,1,2,message);
+				GetComponent<Scene_mode_base>().seqDialogProcess(2,2,1,2,compMessage);
 				compMode++;
 			}
 			break;

@@ -562,7 +562,7 @@ public class Scene_mode03 : MonoBehaviour {
                             m_bTELVOTROSaveLoad_ChangedMsg = true;
                         }
                     }
-                    else if (m_TELVOTROSaveResult.state != TelvotroSaveController.StrucTelvotroSaveData.STATE.UNDEFINED) {
+                    else if (m_TELVOTROSaveResult.state != TelvotroSaveController.StrucTelvotroSaveData.STATE.NONE) {
                         //成功したか失敗したかの NULL 以外なら完了している
                         sceneModeBase.SetProgressRate(1f);  //100％にセットしておく
                         sceneModeBase.manualClickYes();
@@ -832,9 +832,9 @@ public class Scene_mode03 : MonoBehaviour {
                     //ステートの結果からコールバックを終えたら進捗率が１になって戻していること
                     sceneModeBase.SetProgressRate( m_TELVOTROLoadResult.processingProgress );
 
-                    // Any state other than UNDEFINED or LOADING counts as finished. The progress
+                    // Any state other than NONE or LOADING counts as finished. The progress
                     // dialog is closed automatically, and the result is read once it has closed.
-                    if( m_TELVOTROLoadResult.state != TelvotroLoadController.StructTelvotroLoadData.STATE.UNDEFINED &&
+                    if( m_TELVOTROLoadResult.state != TelvotroLoadController.StructTelvotroLoadData.STATE.NONE &&
                         m_TELVOTROLoadResult.state != TelvotroLoadController.StructTelvotroLoadData.STATE.LOADING)
                     {
                         sceneModeBase.SetProgressRate( 1f );    //100％にセットしておく

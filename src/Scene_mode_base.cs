@@ -9,6 +9,10 @@ public class Scene_mode_base : MonoBehaviour
 {
     
     public const int TITLE_SECENE_NUM = 10;
+
+    //seqFadeIn / seqFadeOut が終了時に返す状態
+    public enum StateFadeIn { COUNTDOWN = 3 }
+    public enum StateFadeOut { COUNTDOWN = 3 }
     private readonly string[] dialogParts = {
         "※はい",
         "※いいえ",

@@ -495,8 +495,8 @@ public class Scene_title : MonoBehaviour
                     // フルコンプを表示も開始.
                     GameObject.Find("・フルコンプ").GetComponent<Renderer>().enabled = true;
 
-                    Color transColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-                    GameObject.Find("・フルコンプ").GetComponent<Renderer>().material.color = transColor;
+                    Color fullCompColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+                    GameObject.Find("・フルコンプ").GetComponent<Renderer>().material.color = fullCompColor;
                 }
 
                 compMode++;

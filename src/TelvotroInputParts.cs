@@ -193,9 +193,9 @@ public class TelvotroInputParts
 				// Example: with 1136×640 the result is 640 (unchanged). With 2436×1125,
 				// actualHeight is about 1372.4, longWidth about 780.8 and longHeight about 524.6.
 				float	height			= Screen.height;
-				float	width			= Screen.width;
+				float	screenWidth		= Screen.width;
 				float	actualHeight	= height / 1136.0f * 640.0f;
-				float	longWidth		= actualHeight * 640.0f / width;
+				float	longWidth		= actualHeight * 640.0f / screenWidth;
 				float	longHeight		= 640.0f / longWidth * 640.0f;
 
 				var		canvasScaler		= tmpGameObject.GetComponent<CanvasScaler>();
