@@ -226,17 +226,14 @@ public class GoGauge : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// nowValue always ends up as the raw input, including negatives, because the last assignment
-	/// overrides both branches.
-	/// </summary>
 	private void setValue(int inputValue){
 		if(inputValue < 0){
 			nowValue = 0;
 		}else if(inputValue == valueMax){
 			nowValue = valueMax;
+		}else{
+			nowValue = inputValue;
 		}
-		nowValue = inputValue;
 	}
 	
 	private void setValueWithAnimate(int inputValue, bool animeteVal){

@@ -104,6 +104,7 @@ public static class RaCameraOrthoUtil {
 		io_Camera.aspect	 = screenWidth / screenHeight;
 		if (null != margin) {
 			marginLR		= margin.left + margin.right;	// 縦長カメラの水平マージン
+			marginTB		= margin.top + margin.bottom;
 		}
 
 		// One branch fits the design width to the screen width and aligns vertically; the other
@@ -151,7 +152,6 @@ public static class RaCameraOrthoUtil {
 		} else {
 			// The height fit always uses 1136 regardless of i_InitParam.appHeight.
 			appHeight		 = 1136.0f;
-			// marginTB stays 0 here, so the whole screen height is used.
 			float width		 = appHeight / (screenHeight - marginTB);
 
 			io_Camera.orthographicSize	 = screenHeight * width * 0.5f;

@@ -34,10 +34,11 @@ public abstract class RaSpriteBase {
 
 	/// <summary>
 	/// Copies only cached state into io_Dest's fields; the destination GameObject's transform and
-	/// active state are not touched, and m_Alpha is not copied.
+	/// active state are not touched.
 	/// </summary>
 	public void _copyMember(RaSpriteBase io_Dest) {
 		io_Dest.m_Pos		= this.m_Pos;
+		io_Dest.m_Alpha		= this.m_Alpha;
 		io_Dest.m_Colors[0]	= this.m_Colors[0];
 		io_Dest.m_Colors[1]	= this.m_Colors[1];
 		io_Dest.m_Colors[2]	= this.m_Colors[2];

@@ -1160,9 +1160,9 @@ public class Scene_mode_base : MonoBehaviour
             statusFi++;
             break;
         case 2:
-            // Alpha is 0.5 minus the wait progress. A full black screen therefore drops to half at
-            // once and reaches 0 after 0.5 of progress, where it is clamped.
-            effect.fadeSetAlphaLevelBlack(blackSprite, 0.5f - effect.advanceWaitWithSecond());
+            // Alpha is 1 minus twice the wait progress, the mirror of seqFadeOut: 0.25 gives 0.5,
+            // and 0.5 reaches 0, where it is clamped.
+            effect.fadeSetAlphaLevelBlack(blackSprite, 1.0f - effect.advanceWaitWithSecond() * 2);
             if (blackSprite.GetComponent<Renderer>().material.color.a <= 0.0f) {
                 effect.fadeSetAlphaLevelBlack(blackSprite, 0.0f);
                 statusFi++;

@@ -329,6 +329,8 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
+            // The engine keeps the hierarchy a tree: a parent that is this or under this is refused.
+            for (Transform t = parent; t != null; t = t.m_Parent) if (t == this) return;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);

@@ -1,0 +1,142 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The title screen and its dialog, played through the player. Each install is new, so the
+/// server's info opens the web view at once; most scripts close it first.
+/// </summary>
+[Collection("GameData")]
+public class TitleTests
+{
+	static readonly string[] CLOSE_INFO = { "wait 1", "click ・Close:有効", "wait 0.5" };
+
+	static string Play(PlayerRun run, params string[] script) { return run.run(CLOSE_INFO.Concat(script).ToArray()); }
+
+	/// <summary>The alpha of the named object in each screen listing, in order (absent: not drawn).</summary>
+	static float[] Alphas(string output, string name)
+	{
+		return Regex.Matches(output, "^" + Regex.Escape(name) + " x=.* a=([0-9.]+)$", RegexOptions.Multiline)
+			.Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
+	}
+
+	static string[] Screens(string output)
+	{
+		return output.Split("--- screen:").Skip(1).Select(s => s.Substring(0, s.IndexOf("--- end ---"))).ToArray();
+	}
+
+	/// <summary>An install whose save has the book's completion stage 2 and species 1..found.</summary>
+	static PlayerRun InstallWithSave(int found)
+	{
+		PlayerRun run = new PlayerRun();
+		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", run.dataDir);
+		try {
+			if (null == GameObject.Find("Main Camera")) {
+				new GameObject("Main Camera");
+			}
+			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			GameData g = GameData.getInstance();
+			g.setGameFlagAtIndex(GameData.GAME_FLAG_NO.COMPLETE_BUTTON, 2);
+			for (int type = 1; type <= found; type++) {
+				g.setBornFlagAtIndex(type, 1);
+			}
+			new DataSave().save();
+		} finally {
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		}
+		return run;
+	}
+
+	[Fact]
+	public void Start_FadesIn_ShowsNewInfo_BlinksTouch_HidesBanner_AndSavesAFreshGame()
+	{
+		PlayerRun run = new PlayerRun();
+		string output = run.run("wait 0.03", "screen", "wait 1", "click ・Close:有効", "wait 0.5",
+			"screen", "wait 0.2", "screen", "wait 0.2", "screen");
+		float[] cover = Alphas(output, "blackSpriteFade");
+		// one frame into the fade-in the cover is still mostly black, then it is gone
+		Assert.InRange(cover[0], 0.51f, 1.0f);
+		Assert.Equal(new float[] { 0, 0, 0 }, cover.Skip(1));
+		Assert.Contains("[ad] banner hidden", output);
+		Assert.Contains("[webview] show https://info.example/hd_1/info_en.html", output);
+		Assert.Contains("[webview] closed", output);
+		Assert.True(Alphas(output, "・タッチ").Distinct().Count() > 1, "touch to start blinks");
+		Assert.DoesNotContain("・Complete:有効", output);
+		Assert.Contains("SaveData1_d", File.ReadAllText(Path.Combine(run.dataDir, "prefs.txt")));
+	}
+
+	[Fact]
+	public void TapToStart_FadesOut_AndLoadsTheFarm()
+	{
+		string output = Play(new PlayerRun(), "click ・タッチ", "wait 0.1", "screen", "wait 1");
+		Assert.InRange(Alphas(output, "blackSpriteFade").Single(), 0.01f, 1.0f);
+		Assert.Contains("[scene] Scene_mode00", output);
+	}
+
+	[Fact]
+	public void Complete_ShowsTheCompleteThenTheFullComplete_TheButtonsComeBack_AndTheSaveSurvivesARestart()
+	{
+		PlayerRun run = InstallWithSave(60);
+		string output = Play(run, "screen", "click ・Complete:有効", "wait 1", "screen",
+			"click ・コンプ", "wait 1", "screen", "click ・フルコンプ", "wait 1", "screen", "click ・タッチ", "wait 1");
+		string[] screens = Screens(output);
+		Assert.Contains("・Complete:有効", screens[0]);
+		Assert.Contains("・Complete:選択", screens[1]);
+		Assert.Equal(1.0f, Alphas(screens[1], "・コンプ").Single());
+		Assert.DoesNotContain("・コンプ ", screens[2]);
+		Assert.Equal(1.0f, Alphas(screens[2], "・フルコンプ").Single());
+		Assert.DoesNotContain("・フルコンプ", screens[3]);
+		Assert.Contains("・Complete:有効", screens[3]);
+		Assert.Contains("[scene] Scene_mode00", output);
+
+		// the second start finds the save (and no new info)
+		Assert.Contains("・Complete:有効", run.run("wait 1", "screen"));
+	}
+
+	[Fact]
+	public void Complete_WithSpeciesMissing_EndsAfterTheComplete()
+	{
+		string output = Play(InstallWithSave(59), "click ・Complete:有効", "wait 1", "click ・コンプ", "wait 1", "screen",
+			"click ・MoreGames:有効", "wait 0.5");
+		string screen = Screens(output).Single();
+		Assert.DoesNotContain("・コンプ", screen);
+		Assert.Contains("・Complete:有効", screen);
+		Assert.Contains("[open url]", output);
+	}
+
+	[Fact]
+	public void MoreGamesAndReview_OpenTheirPages_AndTheButtonsWorkAgain()
+	{
+		string output = Play(new PlayerRun(), "click ・MoreGames:有効", "screen", "wait 0.5", "click ・Review:有効", "wait 0.5",
+			"click ・MoreGames:有効", "wait 0.5", "screen");
+		string[] screens = Screens(output);
+		Assert.Contains("・MoreGames:選択", screens[0]);
+		Assert.Contains("・MoreGames:有効", screens[1]);
+		Assert.Contains("・Review:有効", screens[1]);
+		Assert.Equal(2, Regex.Matches(output, @"\[open url\] https://play.google.com/store/search\?").Count);
+		Assert.Single(Regex.Matches(output, @"\[open url\] https://play.google.com/store/apps/details\?"));
+		Assert.DoesNotContain("[scene] Scene_mode00", output);
+	}
+
+	[Fact]
+	public void BackKey_AsksToQuit_NoGoesOn_YesQuits()
+	{
+		string output = Play(new PlayerRun(), "key Escape", "wait 1", "screen", "click ・いいえ:有効", "wait 1", "screen",
+			"click ・MoreGames:有効", "wait 0.5", "key Escape", "wait 1", "click ・はい:有効", "wait 1", "screen");
+		string[] screens = Screens(output);
+		Assert.Contains("text canvasText: \"Quit the game?\"", screens[0]);
+		Assert.Contains("・はい:有効", screens[0]);
+		Assert.Contains("・いいえ:有効", screens[0]);
+		Assert.DoesNotContain("・はい:有効", screens[1]);
+		Assert.DoesNotContain("Quit the game?", screens[1]);
+		Assert.Contains("[open url]", output);
+		Assert.Equal(2, screens.Length);
+		Assert.DoesNotContain("[scene] Scene_mode00", output);
+	}
+}
