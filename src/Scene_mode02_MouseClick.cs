@@ -268,7 +268,7 @@ public class Scene_mode02_MouseClick : MonoBehaviour
 						// in case 4.
 						tutorialMode = 3;
 						tutorialMode = 4;
-						text_buffer = TextUtil.getTargetString( "mode01.後で読む" );
+						text_buffer = TextUtil.getTargetString( "mode02.後で読む" );
 						this.GetComponent<Scene_mode_base>().seqDialogProcess(
 							2,											// 立ち絵画像
 							2,											// 表示レイアウト
@@ -286,7 +286,7 @@ public class Scene_mode02_MouseClick : MonoBehaviour
 				}
 				break;
 			case 3:
-				text_buffer = TextUtil.getTargetString( "mode01.再度読む" );
+				text_buffer = TextUtil.getTargetString( "mode02.再度読む" );
 				this.GetComponent<Scene_mode_base>().seqDialogProcess(
 					2,											// 立ち絵画像
 					2,											// 表示レイアウト
