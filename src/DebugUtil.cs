@@ -319,11 +319,11 @@ public class DebugUtil : MonoBehaviour {
     }
 
     /// <summary>
-    /// Overwrites money with 50000 rather than adding to it.
+    /// Adds 50000 to the money and saves.
     /// </summary>
     private void prvOnClickAdd_NP() {
         GameData lInstance = GameData.getInstance();
-        lInstance.setMoney( 50000 );
+        lInstance.setMoney( lInstance.money + 50000 );
 
         DataSave lDataSave = new DataSave();
         lDataSave.save();

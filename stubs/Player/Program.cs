@@ -93,7 +93,8 @@ public static class Program
                     GameObject go = find(line.Substring(6).Trim());
                     if (go == null) break;
                     Button button = go.GetComponent<Button>();
-                    if (button != null) { button.onClick.Invoke(); idle(); break; }
+                    // As the engine's event system, a listener that throws is logged and the game goes on.
+                    if (button != null) { try { button.onClick.Invoke(); } catch (Exception e) { Console.WriteLine("[exception] " + e); } idle(); break; }
                     Vector3 p = screenPoint(go);
                     frame(p, true, false, false);
                     frame(p, false, true, false);
@@ -174,7 +175,7 @@ public static class Program
     {
         Console.WriteLine("--- screen: " + PlayerLoop.currentScene + " ---");
         foreach (PlayerLoop.Drawn d in PlayerLoop.drawn())
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} x={1:0} y={2:0} tex={3} a={4:0.00}", d.name, d.x, d.y, d.texture, d.alpha));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0} x={1:0} y={2:0} tex={3} a={4:0.00}", d.name, d.x, d.y, d.texture, d.alpha) + (d.uv == null ? "" : " uv=" + d.uv) + (d.scale == null ? "" : " scale=" + d.scale));
         foreach (Text t in PlayerLoop.texts())
             Console.WriteLine("text " + t.name + ": \"" + t.text.Replace("\n", "\\n") + "\"");
         Console.WriteLine("--- end ---");

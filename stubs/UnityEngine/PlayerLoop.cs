@@ -250,7 +250,7 @@ namespace UnityEngine
         /// <summary>One thing a player would see.</summary>
         public struct Drawn
         {
-            public string name, texture;
+            public string name, texture, uv, scale;
             public float x, y, alpha;
         }
 
@@ -271,7 +271,24 @@ namespace UnityEngine
                 else if (mf != null && mf.sharedMesh != null && r.sharedMaterial != null)
                 {
                     Texture tex = r.sharedMaterial.mainTexture;
-                    list.Add(new Drawn { name = go.name, x = p.x, y = p.y, texture = tex == null ? "-" : tex.name, alpha = r.sharedMaterial.color.a });
+                    Drawn d = new Drawn { name = go.name, x = p.x, y = p.y, texture = tex == null ? "-" : tex.name, alpha = r.sharedMaterial.color.a };
+                    Vector3[] v = mf.sharedMesh.vertices;
+                    // A scaled picture (a gauge filling up, a sprite growing) shows how much of it is drawn.
+                    Vector3 s = go.transform.lossyScale;
+                    if (s.x != 1 || s.y != 1) d.scale = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.00},{1:0.00}", s.x, s.y);
+                    if (v.Length <= 4) { list.Add(d); continue; }
+                    // A mesh of several quads (numbers drawn as one mesh): each quad is a picture of
+                    // its own, at its centre, showing the texture from uv (left, top measured down).
+                    int[] tri = mf.sharedMesh.triangles;
+                    Vector2[] uv = mf.sharedMesh.uv;
+                    for (int i = 0; i + 5 < tri.Length; i += 6)
+                    {
+                        int q = Math.Min(Math.Min(tri[i], tri[i + 1]), Math.Min(tri[i + 2], tri[i + 5]));
+                        if (q + 3 >= v.Length || q + 3 >= uv.Length || (v[q].x == v[q + 3].x && v[q].y == v[q + 3].y)) continue;
+                        Vector3 c = go.transform.transformPoint(Vector3.Mul(v[q] + v[q + 3], 0.5f));
+                        float u = Math.Min(uv[q].x, uv[q + 3].x), top = 1 - Math.Max(uv[q].y, uv[q + 3].y);
+                        list.Add(new Drawn { name = d.name, x = c.x, y = c.y, texture = d.texture, alpha = d.alpha, uv = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:0.000},{1:0.000}", u, top) });
+                    }
                 }
             }
             return list;
