@@ -19,6 +19,7 @@ public class SocialConnecterManager
 	private GameObject m_goButton = null;
 	private SNS_STATE m_State = SNS_STATE.NONE;
 	private bool m_bHit = false;
+	private bool m_bEndTold = false;
 
 	/// <summary>
 	/// 初期化：ボタンの画像に当たり判定を付ける
@@ -50,6 +51,13 @@ public class SocialConnecterManager
 	public void update()
 	{
 		m_bHit = false;
+		// END is told for one frame only: the callers turn input back on once, then it is NONE.
+		if (SNS_STATE.END == m_State) {
+			if (m_bEndTold) {
+				m_State = SNS_STATE.NONE;
+			}
+			m_bEndTold = true;
+		}
 		if (null == m_goButton || !m_goButton.activeSelf || SNS_STATE.WAITE == m_State) {
 			return;
 		}
@@ -104,5 +112,6 @@ public class SocialConnecterManager
 	public void iosCallbackSnsEnd()
 	{
 		m_State = SNS_STATE.END;
+		m_bEndTold = false;
 	}
 }

@@ -35,24 +35,39 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
-    /// <summary>Plays named states; each reaches normalizedTime 1 after its length in seconds.</summary>
+    /// <summary>
+    /// Plays named states; each reaches normalizedTime 1 after its length in seconds. A state whose
+    /// clip moves the object (a banner sliding in or out) puts it where the clip ends, at once.
+    /// </summary>
     public class Animator : Behaviour
     {
         Dictionary<string, float> m_Lengths = new Dictionary<string, float>();
+        Dictionary<string, Vector3> m_Poses = new Dictionary<string, Vector3>();
         string m_State;
         float m_Start;
 
-        /// <summary>"name:seconds;name:seconds", from the prefab description.</summary>
+        /// <summary>"name:seconds;name:seconds:x,y,z", from the prefab description (x,y,z: the local position the clip ends at).</summary>
         internal void setStates(string states)
         {
             foreach (string s in states.Split(';').Where(x => x.Length > 0))
             {
                 string[] kv = s.Split(':');
                 m_Lengths[kv[0]] = float.Parse(kv[1], CultureInfo.InvariantCulture);
+                if (kv.Length > 2)
+                {
+                    float[] p = kv[2].Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    m_Poses[kv[0]] = new Vector3(p[0], p[1], p.Length > 2 ? p[2] : 0);
+                }
             }
         }
 
-        public void Play(string stateName) { m_State = stateName; m_Start = Time.time; }
+        public void Play(string stateName)
+        {
+            m_State = stateName;
+            m_Start = Time.time;
+            Vector3 pose;
+            if (m_Poses.TryGetValue(stateName, out pose)) transform.localPosition = pose;
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
@@ -66,6 +81,7 @@ namespace UnityEngine
         {
             Animator a = (Animator)base.cloneComponent();
             a.m_Lengths = new Dictionary<string, float>(m_Lengths);
+            a.m_Poses = new Dictionary<string, Vector3>(m_Poses);
             return a;
         }
     }
