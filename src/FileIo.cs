@@ -205,7 +205,7 @@ public static class FileIo {
         //全部がByte型で渡ってくるので、前から4byte切り出す処理を書く
         for (int i = 0; i < 8; i++) {
             // Each header word is read from byte i*4. The whole header takes the first 32 bytes.
-            if (bytes.Length <= i*4) {
+            if (bytes.Length <= i*4+3) {
                 return false;
             }
             header [i] = getBytesToUint (bytes, i*4);
@@ -215,10 +215,10 @@ public static class FileIo {
         uint rawSize_ = header[7];
         //rawSizeは32個目から処理されるので、32個目から最後まで残っているのはBGSからのデータ。
         int startByte = 1*4*8;
-        // header[7] sets how many values to read. Reading stops with false once an offset reaches
-        // the end of the buffer.
+        // header[7] sets how many values to read. Reading stops with false once a word would run
+        // past the end of the buffer.
         for (int i = 0; i < rawSize_; i++) {
-            if (bytes.Length <= startByte+(i*4)) {
+            if (bytes.Length <= startByte+(i*4)+3) {
                 return false;
             }
             // Appends to the caller's list without clearing it. The sum and CRC below cover

@@ -60,9 +60,9 @@ public class TelvotroLoadController : MonoBehaviour
 		{
             CreateUserService service = new CreateUserService();
 	        service.StartCreateUserTelvotro (this, (string mes) => {
-      	        m_state.state = StructTelvotroLoadData.STATE.ERROR_WWW;
 	        }, (string res) => {
-                StartCoroutine(GetDownloadUrlTelvotro(CreateUserService.ReadTelvotroToken(), password, m_inpuUid));
+      	        if (service.CheckCreateResultError) m_state.state = StructTelvotroLoadData.STATE.ERROR_WWW;
+                else StartCoroutine(GetDownloadUrlTelvotro(CreateUserService.ReadTelvotroToken(), password, m_inpuUid));
 	        });
 		}
 		else
