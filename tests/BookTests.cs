@@ -1,12 +1,7 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Text;
-using System.Text.RegularExpressions;
 using System.Linq;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The book (Scene_mode02), played as a player does: title, farm, then the book tab. Each install
@@ -15,22 +10,14 @@ using Xunit;
 [Collection("GameData")]
 public class BookTests
 {
-	static readonly string[] TO_BOOK = { "wait 1", "click ・Close:有効", "wait 0.5", "click ・タッチ", "wait 1.5", "click ・図鑑:有効", "wait 1.5" };
+	static readonly string[] TO_BOOK = ToFarm("1.5", "click ・図鑑:有効", "wait 1.5");
 
 	static string[] Book(params string[] script) { return TO_BOOK.Concat(script).ToArray(); }
 
 	/// <summary>An install whose save has the given born flags (index = species), completion stage and book tutorial flag.</summary>
 	static PlayerRun Install(int[] born, int stage = 0, int tutorial = 1, Action<GameData> setup = null)
 	{
-		PlayerRun run = new PlayerRun();
-		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", run.dataDir);
-		try {
-			if (null == GameObject.Find("Main Camera")) {
-				new GameObject("Main Camera");
-			}
-			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			GameData g = GameData.getInstance();
+		return new PlayerRun(g => {
 			g.setGameFlagAtIndex(1, 1);
 			g.setGameFlagAtIndex(3, tutorial);
 			g.setGameFlagAtIndex(4, stage);
@@ -40,11 +27,7 @@ public class BookTests
 			if (setup != null) {
 				setup(g);
 			}
-			new DataSave().save();
-		} finally {
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		}
-		return run;
+		});
 	}
 
 	/// <summary>Born flags for species 1..60: the first found ones at flag, the rest unknown.</summary>
@@ -53,35 +36,10 @@ public class BookTests
 		return Enumerable.Range(0, 61).Select(t => 1 <= t && t <= count ? flag : 0).ToArray();
 	}
 
-	/// <summary>Plays the script, then the phone's system ends the player (killed: no quit, so nothing saves on the way out).</summary>
-	static string RunThenKill(PlayerRun run, params string[] script)
-	{
-		string file = Path.GetTempFileName();
-		File.WriteAllLines(file, script.Concat(new[] { "wait 60" }));
-		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + file + "\"");
-		psi.RedirectStandardOutput = true;
-		psi.Environment["GAME_DATA_DIR"] = run.dataDir;
-		StringBuilder output = new StringBuilder();
-		using (Process p = Process.Start(psi)) {
-			string line;
-			while ((line = p.StandardOutput.ReadLine()) != null && line != "> wait 60") {
-				output.AppendLine(line);
-			}
-			p.Kill(true);
-			p.WaitForExit();
-		}
-		File.Delete(file);
-		return output.ToString();
-	}
-
-	static string[] Screens(string output) { return output.Split("--- screen:").Skip(1).ToArray(); }
-
 	/// <summary>The harvest count in the open details: the digit quads on screen, left to right (digit n at u 0.5 + n/64).</summary>
 	static string Harvest(string screen)
 	{
-		return string.Concat(Regex.Matches(screen, @"^_NMesh_Texture_is_number_1 x=(-?\d+) .* uv=([0-9.]+),", RegexOptions.Multiline)
-			.Select(m => new { x = int.Parse(m.Groups[1].Value), d = (int)Math.Round((double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) - 0.5) * 64) })
-			.Where(q => Math.Abs(q.x) < 320).OrderBy(q => q.x).Select(q => q.d));
+		return Digits(screen, @"^_NMesh_Texture_is_number_1 x=(-?\d+) .* uv=([0-9.]+),", 0.5, 1.0 / 64, -319, 319);
 	}
 
 	static int Count(string screen, string start) { return screen.Split('\n').Count(l => l.StartsWith(start)); }

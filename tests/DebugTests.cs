@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// Debug builds (GAME_DEBUG=1), played through the player: the tilt menu and its buttons, the
@@ -23,11 +22,6 @@ public class DebugTests
 		return run;
 	}
 
-	static string[] Screens(string output)
-	{
-		return output.Split("--- screen:").Skip(1).Select(s => s.Substring(0, s.IndexOf("--- end ---"))).ToArray();
-	}
-
 	/// <summary>The labels of the menu's buttons in a screen listing.</summary>
 	static string[] Labels(string screen)
 	{
@@ -41,7 +35,7 @@ public class DebugTests
 			"click bt_Disp_Memory", "click bt_SNS", "click bt_Orientation", "click bt_Rare_Up", "click bt_Rare_normal",
 			"click bt_Check_Local", "screen",
 			"tilt 1", "screen", "tilt -1", "tilt 1", "screen", "click bt_SNS", "quit");
-		string[] s = Screens(output);
+		string[] s = Screens(output, true);
 		Assert.Empty(Labels(s[0]));
 		Assert.Equal(new[] { "Before_Comp", "Before_fullComp", "Add_NP", "Rare_Up", "Rare_normal", "Dialog_Test",
 			"English", "Disp_Memory", "SNS", "Orientation" }, Labels(s[1]));
@@ -68,30 +62,7 @@ public class DebugTests
 		Assert.Contains("https://info.example/hd_1/1_and_en.txt", release);
 		Assert.Contains("https://api.example/api/telvotro_user?game_id=702", release);
 		Assert.Matches(@"(?m)^\[server\] POST /api/telvotro_user\?game_id=702\r?$", release);
-		Assert.Empty(Labels(Screens(release)[0]));
-	}
-
-	/// <summary>The game the install's save holds (read from a copy: the preferences are kept per folder).</summary>
-	static GameData Saved(PlayerRun run)
-	{
-		string copy = Path.Combine(Path.GetTempPath(), "debug-save-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(copy);
-		foreach (string f in Directory.GetFiles(run.dataDir)) {
-			File.Copy(f, Path.Combine(copy, Path.GetFileName(f)));
-		}
-		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", copy);
-		try {
-			if (null == GameObject.Find("Main Camera")) {
-				new GameObject("Main Camera");
-			}
-			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			new DataSave().load();
-			return GameData.getInstance();
-		} finally {
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-			Directory.Delete(copy, true);
-		}
+		Assert.Empty(Labels(Screens(release, true)[0]));
 	}
 
 	[Fact]
@@ -147,7 +118,7 @@ public class DebugTests
 			script.AddRange(new[] { "wait 0.7", "screen", "click ・戻る／ダイアログ:有効" });
 		}
 		script.AddRange(new[] { "wait 1", "screen", "quit" });
-		string[] s = Screens(DebugRun().run(script.ToArray()));
+		string[] s = Screens(DebugRun().run(script.ToArray()), true);
 
 		Func<string, string> dialogText = screen => Regex.Matches(screen, "^text canvasText: \"(.+)\"$", RegexOptions.Multiline)
 			.Select(m => m.Groups[1].Value).FirstOrDefault(t => t != "　");

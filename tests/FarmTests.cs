@@ -1,13 +1,8 @@
 using System;
-using System.Diagnostics;
-using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The farm (Scene_mode00), played through the player from the title. Saves are written and read
@@ -16,43 +11,14 @@ using Xunit;
 [Collection("GameData")]
 public class FarmTests
 {
-	static readonly string[] TO_FARM = { "wait 1", "click ・Close:有効", "wait 0.5", "click ・タッチ", "wait 1.5" };
+	static readonly string[] TO_FARM = ToFarm("1.5");
 
 	static string[] Farm(params string[] script) { return TO_FARM.Concat(script).ToArray(); }
-
-	/// <summary>Runs f on the GameData of the given data folder: a fresh game (load: the saved one), saved after.</summary>
-	static GameData WithSave(string dataDir, bool load, Action<GameData> f)
-	{
-		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-		try {
-			if (null == GameObject.Find("Main Camera")) {
-				new GameObject("Main Camera");
-			}
-			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			GameData g = GameData.getInstance();
-			if (load) {
-				// the player (another process) wrote the file: make the preferences read it again
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.GetTempPath());
-				PlayerPrefs.HasKey(string.Empty);
-				Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-				new DataSave().load();
-			}
-			if (f != null) {
-				f(g);
-				new DataSave().save();
-			}
-			return g;
-		} finally {
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		}
-	}
 
 	/// <summary>An install whose save left hoursAway ago (tutorial seen unless said); setup changes the rest.</summary>
 	static PlayerRun Install(double hoursAway, Action<GameData> setup = null, bool tutorialSeen = true)
 	{
-		PlayerRun run = new PlayerRun();
-		WithSave(run.dataDir, false, g => {
+		return new PlayerRun(g => {
 			g.setGameFlagAtIndex(1, tutorialSeen ? 1 : 0);
 			if (setup != null) {
 				setup(g);
@@ -60,7 +26,6 @@ public class FarmTests
 			TimeSpan t = TimeSpan.FromHours(hoursAway);
 			g.gameDate -= t; g.bornDate -= t; g.moldDate -= t; g.feedDate -= t; g.goneDate -= t;
 		});
-		return run;
 	}
 
 	/// <summary>Grown namekos of these types (negative: special) in slots 1.., none born for a while.</summary>
@@ -75,37 +40,10 @@ public class FarmTests
 		};
 	}
 
-	static GameData Saved(PlayerRun run) { return WithSave(run.dataDir, true, null); }
-
-	/// <summary>Plays the script, then the phone's system ends the player: killed, no quit.</summary>
-	static string RunThenKill(PlayerRun run, params string[] script)
-	{
-		string file = Path.GetTempFileName();
-		File.WriteAllLines(file, script.Concat(new[] { "wait 60" }));
-		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + file + "\"");
-		psi.RedirectStandardOutput = true;
-		psi.Environment["GAME_DATA_DIR"] = run.dataDir;
-		StringBuilder output = new StringBuilder();
-		using (Process p = Process.Start(psi)) {
-			string line;
-			while ((line = p.StandardOutput.ReadLine()) != null && line != "> wait 60") {
-				output.AppendLine(line);
-			}
-			p.Kill(true);
-			p.WaitForExit();
-		}
-		File.Delete(file);
-		return output.ToString();
-	}
-
-	static string[] Screens(string output) { return output.Split("--- screen:").Skip(1).ToArray(); }
-
 	/// <summary>The money drawn at (-96, -156) leftwards: each digit quad's column in common_number.json.</summary>
 	static string Money(string screen)
 	{
-		return string.Concat(Regex.Matches(screen, @"^_common_number x=(-?\d+) y=-156 .* uv=([0-9.]+),", RegexOptions.Multiline)
-			.OrderBy(m => int.Parse(m.Groups[1].Value))
-			.Select(m => (int)Math.Round((double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) - 0.001) / 0.03125)));
+		return Digits(screen, @"^_common_number x=(-?\d+) y=-156 .* uv=([0-9.]+),", 0.001, 0.03125);
 	}
 
 	/// <summary>The nameko pictures drawn on the log: the y of each quad's centre.</summary>
@@ -113,12 +51,6 @@ public class FarmTests
 	{
 		return Regex.Matches(screen, @"^_NMesh_Texture_is_nameko_1 x=-?\d+ y=(-?\d+) ", RegexOptions.Multiline)
 			.Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-	}
-
-	static string Text(string screen)
-	{
-		Match m = Regex.Match(screen, "^text canvasText: \"(.*)\"$", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
 	}
 
 	static int Count(string output, string text) { return Regex.Matches(output, Regex.Escape(text)).Count; }

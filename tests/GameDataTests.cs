@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// GameData's rules and the save that keeps them. Time passes by moving every date of the game
@@ -18,16 +19,6 @@ public class GameDataTests
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_DATA_DIR"))) {
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "gamedata-tests-" + Environment.ProcessId));
 		}
-	}
-
-	/// <summary>A new game (the namekos need the scene's camera to exist).</summary>
-	static GameData NewGame()
-	{
-		if (null == GameObject.Find("Main Camera")) {
-			new GameObject("Main Camera");
-		}
-		typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return GameData.getInstance();
 	}
 
 	static void Pass(GameData g, TimeSpan t, ArrayList effects = null)

@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The help screen (guides, menus, links, backup and restore through the server stand-in) and the
@@ -134,7 +135,7 @@ public class HelpTests
 			"click ・栽培の説明:有効", "wait 0.8", "screen", "click ・戻る/判定", "wait 0.8",
 			"click ・じいの説明:有効", "wait 0.8", "screen", "key Escape", "wait 0.8",
 			"click ・図鑑の説明:有効", "wait 0.8", "screen", "click ・戻る/判定", "wait 0.8", "screen" }));
-		string[] screens = output.Split("--- screen:").Skip(1).ToArray();
+		string[] screens = Screens(output);
 		Assert.Equal(4, screens.Length);
 		foreach (string s in screens.Take(3)) {
 			Assert.Contains("tex=mode03/tutorial_en", s);
@@ -159,7 +160,7 @@ public class HelpTests
 			"click ・TELVOTRO_Backup:有効", "wait 0.8", "screen", "click ・メニュー戻る:有効", "wait 1.2",
 			"click ・リンク:有効", "wait 0.8", "screen", "click ・メニュー戻る:有効", "wait 1.2", "screen",
 			"key Escape", "wait 1", "click ・解説:有効", "wait 1.2", "click ・お店:有効", "wait 1" }));
-		string[] screens = output.Split("--- screen:").Skip(1).ToArray();
+		string[] screens = Screens(output);
 		string[][] menus = { new[] { "栽培の説明", "じいの説明", "図鑑の説明" }, new[] { "TELVOTRO_Save", "TELVOTRO_Restore" },
 			new[] { "なめぱら", "Nameko_Twitter", "BW_Twitter", "BW_Facebook" }, new[] { "あそびかた", "TELVOTRO_Backup", "リンク" } };
 		for (int i = 0; i < 4; i++) {
@@ -189,7 +190,7 @@ public class HelpTests
 		string output = new PlayerRun().run(Script(FIRST_TO_HELP, BACKUP, new[] { "screen" }, SAVE, new[] { "wait 0.5", "screen", "wait 4.5", "screen",
 			"click ・メール:有効", "wait 0.5", "click ・とじる:有効", "wait 0.8", "key Escape", "wait 1", "click ・解説:有効", "wait 1.2" },
 			BACKUP, new[] { "screen" }, SAVE, new[] { "wait 1", "screen" }, OK, new[] { "click ・TELVOTRO_Restore:有効", "wait 0.8", "screen" }));
-		string[] screens = output.Split("--- screen:").Skip(1).ToArray();
+		string[] screens = Screens(output);
 		Assert.Contains("text canvasText: \"\"", screens[0]);
 		Assert.Matches("\"(Checking|Sending) your game...\"", screens[1]);
 		Assert.Contains("・プログレス x=0 y=0", screens[1]);
@@ -239,7 +240,7 @@ public class HelpTests
 
 			PlayerRun b = Install(server);
 			string output = b.run(Script(FIRST_TO_HELP, BACKUP, Restore(id, pw), OK, new[] { "wait 1" }));
-			string[] screens = output.Split("--- screen:").Skip(1).ToArray();
+			string[] screens = Screens(output);
 			Assert.Contains("Restoring replaces the game\\non this device with the backup.", screens[0]);
 			Assert.Contains("Enter the ID and the password\\nof your backup.", screens[1]);
 			Assert.Equal(4, Regex.Matches(screens[1], "canvasText: \"[.-]\"").Count);
@@ -273,7 +274,7 @@ public class HelpTests
 			File.WriteAllText(Path.Combine(run.dataDir, "prefs.txt"), "Release_UserId\ts123456789\n");
 			string output = run.run(Script(FIRST_TO_HELP, BACKUP, Restore(damaged[0], "abcdabcdabcd"), OK,
 				Restore(damaged[0], damaged[1]), OK, new[] { "click ・TELVOTRO_Restore:有効", "wait 0.8", "screen" }));
-			string[] screens = output.Split("--- screen:").Skip(1).ToArray();
+			string[] screens = Screens(output);
 			Assert.Contains("The ID or the password is wrong.", screens[2]);
 			Assert.Contains("The backup data is damaged", screens[5]);
 			Assert.Contains("Restoring replaces the game", screens[6]);

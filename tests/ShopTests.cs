@@ -1,12 +1,8 @@
 using System;
-using System.Diagnostics;
-using System.Globalization;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The shop (Scene_mode01), played as a player does: title, farm, then the shop tab. Each install
@@ -15,23 +11,15 @@ using Xunit;
 [Collection("GameData")]
 public class ShopTests
 {
-	static readonly string[] TO_SHOP = { "wait 1", "click ・Close:有効", "wait 0.5", "click ・タッチ", "wait 2", "click ・お店:有効", "wait 2" };
-	static readonly string[] TO_FARM = { "wait 1", "click ・Close:有効", "wait 0.5", "click ・タッチ", "wait 2", "screen" };
+	static readonly string[] TO_SHOP = ToFarm("2", "click ・お店:有効", "wait 2");
+	static readonly string[] TO_FARM = ToFarm("2", "screen");
 
 	static string[] Shop(params string[] script) { return TO_SHOP.Concat(script).ToArray(); }
 
 	/// <summary>An install whose save has this money, species 1..found and the shop's tutorial seen; setup changes the rest.</summary>
 	static PlayerRun Install(int money, int found, Action<GameData> setup = null)
 	{
-		PlayerRun run = new PlayerRun();
-		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", run.dataDir);
-		try {
-			if (null == GameObject.Find("Main Camera")) {
-				new GameObject("Main Camera");
-			}
-			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			GameData g = GameData.getInstance();
+		return new PlayerRun(g => {
 			g.setMoney(money);
 			g.setGameFlagAtIndex(1, 1);
 			g.setGameFlagAtIndex((int)Def.FLAG.P_TUTORIAL2, 1);
@@ -42,34 +30,8 @@ public class ShopTests
 			if (setup != null) {
 				setup(g);
 			}
-			new DataSave().save();
-		} finally {
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		}
-		return run;
+		});
 	}
-
-	/// <summary>Plays the script, then the phone's system ends the player: killed, no quit.</summary>
-	static void RunThenKill(PlayerRun run, params string[] script)
-	{
-		string file = Path.GetTempFileName();
-		File.WriteAllLines(file, script.Concat(new[] { "wait 60" }));
-		ProcessStartInfo psi = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + file + "\"");
-		psi.RedirectStandardOutput = true;
-		psi.Environment["GAME_DATA_DIR"] = run.dataDir;
-		using (Process p = Process.Start(psi)) {
-			string line;
-			while ((line = p.StandardOutput.ReadLine()) != null && line != "> wait 60") {
-			}
-			if (!p.HasExited) {
-				p.Kill(true);
-			}
-			p.WaitForExit();
-		}
-		File.Delete(file);
-	}
-
-	static string[] Screens(string output) { return output.Split("--- screen:").Skip(1).ToArray(); }
 
 	/// <summary>
 	/// The number drawn at row y between x from and to: its digit quads read left to right, a digit
@@ -77,9 +39,7 @@ public class ShopTests
 	/// </summary>
 	static string Number(string screen, int y, int from, int to)
 	{
-		return string.Concat(Regex.Matches(screen, @"^_REP_01 x=(-?\d+) y=" + y + @" .* uv=([0-9.]+),", RegexOptions.Multiline)
-			.Select(m => new { x = int.Parse(m.Groups[1].Value), d = (int)Math.Round(double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) / 0.03125) })
-			.Where(q => from <= q.x && q.x <= to).OrderBy(q => q.x).Select(q => q.d));
+		return Digits(screen, @"^_REP_01 x=(-?\d+) y=" + y + @" .* uv=([0-9.]+),", 0, 0.03125, from, to);
 	}
 
 	/// <summary>For each of the four slots on screen, which of the item's marks show: "" (none), "lock", "bought", "bought+in use".</summary>
@@ -93,12 +53,6 @@ public class ShopTests
 			string[] marks = { "ロック", "購入済み", "使用中" };
 			return string.Join("+", marks.Where(m => Regex.IsMatch(screen, "^" + at + "・" + m + " x=-?96 ", RegexOptions.Multiline)));
 		}).ToArray();
-	}
-
-	static string Text(string screen)
-	{
-		Match m = Regex.Match(screen, "^text canvasText: \"(.*)\"$", RegexOptions.Multiline);
-		return m.Success ? m.Groups[1].Value : null;
 	}
 
 	[Fact]

@@ -1,11 +1,9 @@
-using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 /// <summary>
 /// The title screen and its dialog, played through the player. Each install is new, so the
@@ -14,8 +12,6 @@ using Xunit;
 [Collection("GameData")]
 public class TitleTests
 {
-	static readonly string[] CLOSE_INFO = { "wait 1", "click ・Close:有効", "wait 0.5" };
-
 	static string Play(PlayerRun run, params string[] script) { return run.run(CLOSE_INFO.Concat(script).ToArray()); }
 
 	/// <summary>The alpha of the named object in each screen listing, in order (absent: not drawn).</summary>
@@ -25,32 +21,15 @@ public class TitleTests
 			.Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
 	}
 
-	static string[] Screens(string output)
-	{
-		return output.Split("--- screen:").Skip(1).Select(s => s.Substring(0, s.IndexOf("--- end ---"))).ToArray();
-	}
-
 	/// <summary>An install whose save has the book's completion stage 2 and species 1..found.</summary>
 	static PlayerRun InstallWithSave(int found)
 	{
-		PlayerRun run = new PlayerRun();
-		string dir = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", run.dataDir);
-		try {
-			if (null == GameObject.Find("Main Camera")) {
-				new GameObject("Main Camera");
-			}
-			typeof(GameData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			GameData g = GameData.getInstance();
+		return new PlayerRun(g => {
 			g.setGameFlagAtIndex(GameData.GAME_FLAG_NO.COMPLETE_BUTTON, 2);
 			for (int type = 1; type <= found; type++) {
 				g.setBornFlagAtIndex(type, 1);
 			}
-			new DataSave().save();
-		} finally {
-			Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-		}
-		return run;
+		});
 	}
 
 	[Fact]
@@ -85,7 +64,7 @@ public class TitleTests
 		PlayerRun run = InstallWithSave(60);
 		string output = Play(run, "screen", "click ・Complete:有効", "wait 1", "screen",
 			"click ・コンプ", "wait 1", "screen", "click ・フルコンプ", "wait 1", "screen", "click ・タッチ", "wait 1");
-		string[] screens = Screens(output);
+		string[] screens = Screens(output, true);
 		Assert.Contains("・Complete:有効", screens[0]);
 		Assert.Contains("・Complete:選択", screens[1]);
 		Assert.Equal(1.0f, Alphas(screens[1], "・コンプ").Single());
@@ -104,7 +83,7 @@ public class TitleTests
 	{
 		string output = Play(InstallWithSave(59), "click ・Complete:有効", "wait 1", "click ・コンプ", "wait 1", "screen",
 			"click ・MoreGames:有効", "wait 0.5");
-		string screen = Screens(output).Single();
+		string screen = Screens(output, true).Single();
 		Assert.DoesNotContain("・コンプ", screen);
 		Assert.Contains("・Complete:有効", screen);
 		Assert.Contains("[open url]", output);
@@ -115,7 +94,7 @@ public class TitleTests
 	{
 		string output = Play(new PlayerRun(), "click ・MoreGames:有効", "screen", "wait 0.5", "click ・Review:有効", "wait 0.5",
 			"click ・MoreGames:有効", "wait 0.5", "screen");
-		string[] screens = Screens(output);
+		string[] screens = Screens(output, true);
 		Assert.Contains("・MoreGames:選択", screens[0]);
 		Assert.Contains("・MoreGames:有効", screens[1]);
 		Assert.Contains("・Review:有効", screens[1]);
@@ -129,7 +108,7 @@ public class TitleTests
 	{
 		string output = Play(new PlayerRun(), "key Escape", "wait 1", "screen", "click ・いいえ:有効", "wait 1", "screen",
 			"click ・MoreGames:有効", "wait 0.5", "key Escape", "wait 1", "click ・はい:有効", "wait 1", "screen");
-		string[] screens = Screens(output);
+		string[] screens = Screens(output, true);
 		Assert.Contains("text canvasText: \"Quit the game?\"", screens[0]);
 		Assert.Contains("・はい:有効", screens[0]);
 		Assert.Contains("・いいえ:有効", screens[0]);
