@@ -15,18 +15,13 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
 
-        /// <summary>The names of the clips this source played, in order.</summary>
-        public readonly List<string> played = new List<string>();
-
         public void Play() { isPlaying = true; record(clip); }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { record(clip); }
 
         void record(AudioClip c)
         {
-            string n = c == null ? "(none)" : c.name;
-            played.Add(n);
-            Console.WriteLine("[sound] " + n);
+            Console.WriteLine("[sound] " + (c == null ? "(none)" : c.name));
         }
     }
 
