@@ -72,8 +72,11 @@ public static class Program
         s_Frames++;
         double due = s_Frames * PlayerLoop.FRAME_TIME * 1000.0 - s_Clock.Elapsed.TotalMilliseconds;
         if (due > 0) Thread.Sleep((int)due);
-        else if (due < -1000) s_Frames = (long)(s_Clock.Elapsed.TotalMilliseconds / (PlayerLoop.FRAME_TIME * 1000.0));
+        else if (due < -1000) resync();
     }
+
+    /// <summary>Counts frames from now on, dropping the ones the clock ran ahead of.</summary>
+    static void resync() { s_Frames = (long)(s_Clock.Elapsed.TotalMilliseconds / (PlayerLoop.FRAME_TIME * 1000.0)); }
 
     static void idle() { frame(Input.mousePosition, false, false, false); }
 
@@ -109,7 +112,7 @@ public static class Program
                     foreach (GameObject go in path.Skip(1))
                     {
                         Vector3 to = screenPoint(go);
-                        for (int i = 1; i <= 6; i++) frame(from + Vector3Lerp(from, to, i / 6.0f), false, false, false);
+                        for (int i = 1; i <= 6; i++) frame(lerp(from, to, i / 6.0f), false, false, false);
                         from = to;
                     }
                     frame(from, false, true, false);
@@ -139,7 +142,7 @@ public static class Program
             case "resume":
                 s_Paused = false;
                 PlayerLoop.pause(false);
-                s_Frames = (long)(s_Clock.Elapsed.TotalMilliseconds / (PlayerLoop.FRAME_TIME * 1000.0));
+                resync();
                 break;
             case "screen":
                 screen();
@@ -153,7 +156,7 @@ public static class Program
         return true;
     }
 
-    static Vector3 Vector3Lerp(Vector3 a, Vector3 b, float t) { return new Vector3((b.x - a.x) * t, (b.y - a.y) * t, 0); }
+    static Vector3 lerp(Vector3 a, Vector3 b, float t) { return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, 0); }
 
     static GameObject find(string name)
     {
