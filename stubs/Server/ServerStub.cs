@@ -84,6 +84,13 @@ namespace Stubs
 			return s;
 		}
 
+		/// <summary>The server's own start: prints the host:port for GAME_SERVER and serves until stopped (Ctrl-C).</summary>
+		public static void Main()
+		{
+			Console.WriteLine("127.0.0.1:" + Start().Port);
+			Thread.Sleep(Timeout.Infinite);
+		}
+
 		public void Stop()
 		{
 			try { listener.Stop(); listener.Close(); } catch (ObjectDisposedException) { }
