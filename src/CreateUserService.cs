@@ -187,6 +187,7 @@ public class CreateUserService {
 			ProcessingProgress = 1f;
 			ErrorCode = 40501;
 			RaLogUtil.log("DataStorageService_CreateUserTelvotro ErrorCode = " + ErrorCode);
+			w3Info.Dispose();
 			resultCallback("gamen09_000"); //ネットワークエラー
 			yield break;
 		}
@@ -201,11 +202,13 @@ public class CreateUserService {
 			//Json::object
 			CheckCreateResultTelvotro = JsonMapper.ToObject<TELVOTROCreateResult>(wwwText);
 			
-			// playerprefs 保存のための無駄事
-			WriteTelvotroToken(CheckCreateResultTelvotro.entities.telvotro_token);
-			// telvotro_user_id arrives as an int but is stored as a string. getTelvotroUidAndPassword later
-			// accepts it only if it is 9 digits long.
-			WriteUserId(CheckCreateResultTelvotro.entities.telvotro_user_id.ToString());
+			// playerprefs 保存のための無駄事 (a reply with a server error code keeps the stored ones)
+			if(!AppHelper.IsServerCodeError(CheckCreateResultTelvotro.code)) {
+				WriteTelvotroToken(CheckCreateResultTelvotro.entities.telvotro_token);
+				// telvotro_user_id arrives as an int but is stored as a string. getTelvotroUidAndPassword later
+				// accepts it only if it is 9 digits long.
+				WriteUserId(CheckCreateResultTelvotro.entities.telvotro_user_id.ToString());
+			}
 			// ここまで
 			
 			CheckCreateResultFinished = true;
@@ -222,6 +225,8 @@ public class CreateUserService {
 			yield break;
 		}
 		#endregion
+		w3Info.Dispose();
+		ProcessingProgress = 1f;
 		
 		// finish "check result"
 		

@@ -159,7 +159,7 @@ public static class FileIo {
             //■Listデータ情報管理領域のロード処理
             wkExecPoint = "load data.";
             strString = PlayerPrefs.GetString(file_name_data,string.Empty);
-            if( string.Empty == strString )
+            if( !PlayerPrefs.HasKey(file_name_data) )
             {
                 throw new System.IO.FileLoadException();
             }

@@ -22,7 +22,10 @@ public class InfoDataLoder : MonoBehaviour
 		m_progress		= 0.0f;
 		m_isLoded 		= false;
 		
-		// 最初はnullにする
+		// 最初はnullにする (an earlier load's WWW is released first)
+		if (null != m_infoWWW) {
+			m_infoWWW.Dispose();
+		}
 		m_infoWWW		= null;
 
 		//パスを取得

@@ -85,9 +85,9 @@ public class TelvotroLoadController : MonoBehaviour
             formData.AddField("password", password);
         }
 
-        string url = string.Format("http://{0}/{1}?telvotro_token={2}&input_id={3}", TransUtil.SERVER_API_ADDRESS, "api/data/url", telvotro_token, inputId);
+        string url = string.Format("https://{0}/{1}?telvotro_token={2}&input_id={3}", TransUtil.SERVER_API_ADDRESS, "api/data/url", telvotro_token, inputId);
 
-        DebugUtil.debugLog(">>>>>>> GetDownloadUrlTelvotro ; " + string.Format("http://{0}/{1}?telvotro_token={2}&input_id={3}&password=***", TransUtil.SERVER_API_ADDRESS, "api/data/url", telvotro_token, inputId));
+        DebugUtil.debugLog(">>>>>>> GetDownloadUrlTelvotro ; " + string.Format("https://{0}/{1}?telvotro_token={2}&input_id={3}&password=***", TransUtil.SERVER_API_ADDRESS, "api/data/url", telvotro_token, inputId));
 
         WWW w3 = new WWW(url, formData);
         yield return null;
@@ -194,7 +194,7 @@ public class TelvotroLoadController : MonoBehaviour
 
         formDataInfo.AddField("telvotro_token", telvotro_token);
         formDataInfo.AddField("input_id", input_id);
-        string url = string.Format("http://{0}/{1}?telvotro_token={2}", TransUtil.SERVER_API_ADDRESS, "api/data/download_complete", telvotro_token);
+        string url = string.Format("https://{0}/{1}?telvotro_token={2}", TransUtil.SERVER_API_ADDRESS, "api/data/download_complete", telvotro_token);
 
         WWW w3Info = new WWW(url, formDataInfo);
         RaLogUtil.log("DataStorageService_DownloadComleteTelvotro url" + url);
@@ -291,26 +291,26 @@ public class TelvotroLoadController : MonoBehaviour
 			DebugUtil.debugLog("------------- load telvotro -------------------");
 			DateTime  t = System.DateTime.Now;
 			
-			DebugUtil.debugLog(string.Format("........ load data ; gameDate = {0}, dist = {0}, nowtime = {1}", gameData.gameDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistgameDate), DateTime.Now.ToLongTimeString()));
+			DebugUtil.debugLog(string.Format("........ load data ; gameDate = {0}, dist = {1}, nowtime = {2}", gameData.gameDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistgameDate), DateTime.Now.ToLongTimeString()));
 			gameData.gameDate = t - new TimeSpan(gameData.telvotroDistgameDate);
 			DebugUtil.debugLog(string.Format("........ change data ; gameDate = {0}", gameData.gameDate.ToLongTimeString()));
 			
-			DebugUtil.debugLog(string.Format("........ load data ; goneDate = {0}, dist = {0}, nowtime = {1}", gameData.goneDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistgoneDate), DateTime.Now.ToLongTimeString()));
+			DebugUtil.debugLog(string.Format("........ load data ; goneDate = {0}, dist = {1}, nowtime = {2}", gameData.goneDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistgoneDate), DateTime.Now.ToLongTimeString()));
 			gameData.goneDate = t - new TimeSpan(gameData.telvotroDistgoneDate);
 			DebugUtil.debugLog(string.Format("........ change data ; goneDate = {0}", gameData.goneDate.ToLongTimeString()));
 			
 			
-			DebugUtil.debugLog(string.Format("........ load data ; gameDate = {0}, dist = {0}, nowtime = {1}", gameData.feedDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistfeedDate), DateTime.Now.ToLongTimeString()));
+			DebugUtil.debugLog(string.Format("........ load data ; feedDate = {0}, dist = {1}, nowtime = {2}", gameData.feedDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistfeedDate), DateTime.Now.ToLongTimeString()));
 			gameData.feedDate = t - new TimeSpan(gameData.telvotroDistfeedDate);
 			DebugUtil.debugLog(string.Format("........ change data ; feedDate = {0}", gameData.feedDate.ToLongTimeString()));
 			
 			
-			DebugUtil.debugLog(string.Format("........ load data ; moldDate = {0}, dist = {0}, nowtime = {1}", gameData.moldDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistmoldDate), DateTime.Now.ToLongTimeString()));
+			DebugUtil.debugLog(string.Format("........ load data ; moldDate = {0}, dist = {1}, nowtime = {2}", gameData.moldDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistmoldDate), DateTime.Now.ToLongTimeString()));
 			gameData.moldDate = t - new TimeSpan(gameData.telvotroDistmoldDate);
 			DebugUtil.debugLog(string.Format("........ change data ; moldDate = {0}", gameData.moldDate.ToLongTimeString()));
 			
 			
-			DebugUtil.debugLog(string.Format("........ load data ; bornDate = {0}, dist = {0}, nowtime = {1}", gameData.bornDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistbornDate), DateTime.Now.ToLongTimeString()));
+			DebugUtil.debugLog(string.Format("........ load data ; bornDate = {0}, dist = {1}, nowtime = {2}", gameData.bornDate.ToLongTimeString(), new TimeSpan(gameData.telvotroDistbornDate), DateTime.Now.ToLongTimeString()));
 			gameData.bornDate = t - new TimeSpan(gameData.telvotroDistbornDate);
 			DebugUtil.debugLog(string.Format("........ change data ; bornDate = {0}", gameData.bornDate.ToLongTimeString()));
 			

@@ -245,6 +245,8 @@ public class HelpTests
 			Assert.Contains("Enter the ID and the password\\nof your backup.", screens[1]);
 			Assert.Equal(4, Regex.Matches(screens[1], "canvasText: \"[.-]\"").Count);
 			Assert.Contains(server.Requests, r => r.Method == "GET" && r.Path.StartsWith("/download/"));
+			// the id, password and token go to the API over https only (the game logs each URL)
+			Assert.DoesNotContain("http://api.example", output);
 			Assert.Contains("Your game is restored!", screens[2]);
 			Assert.Contains("[scene] Scene_title", output.Substring(output.IndexOf("Your game is restored!")));
 			List<uint> restored = SaveWords(b);
