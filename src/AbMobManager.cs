@@ -38,14 +38,14 @@ public class AbMobManager {
 
 	//広告表示
 	public void showBannerView(){
-		// Throws once deleteAdmob() has nulled the banner.
-		this.m_bannerView.Show ();
+		// Does nothing once deleteAdmob() has destroyed the banner.
+		this.m_bannerView?.Show ();
 	}
 
 	//広告非表示
 	public void stopBannerView(){
 
-		this.m_bannerView.Hide ();
+		this.m_bannerView?.Hide ();
 	}
 
 	//広告破棄

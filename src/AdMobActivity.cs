@@ -8,7 +8,7 @@ public class AdMobActivity {
     }
 
     /// <summary>
-    /// Each call creates a new Java class handle for the native plugin.
+    /// Each call creates a new Java class handle for the native plugin; the caller disposes it.
     /// </summary>
     private static AndroidJavaClass GetPluginClass()
     {
@@ -34,27 +34,27 @@ public class AdMobActivity {
     /// </summary>
     public static int mannerMode()
     {
-        return GetPluginClass().CallStatic<int>("mannerMode");
+        using (AndroidJavaClass ajc = GetPluginClass()) return ajc.CallStatic<int>("mannerMode");
     }
 
     public static int AvailMem()
     {
-        return GetPluginClass().CallStatic<int>("AvailMem");
+        using (AndroidJavaClass ajc = GetPluginClass()) return ajc.CallStatic<int>("AvailMem");
     }
 
     public static int Threshold()
     {
-        return GetPluginClass().CallStatic<int>("Threshold");
+        using (AndroidJavaClass ajc = GetPluginClass()) return ajc.CallStatic<int>("Threshold");
     }
 
     public static bool LowMemory()
     {
-        return GetPluginClass().CallStatic<bool>("LowMemory");
+        using (AndroidJavaClass ajc = GetPluginClass()) return ajc.CallStatic<bool>("LowMemory");
     }
 
     public static bool FileCopy(string f)
     {
-        return GetPluginClass().CallStatic<bool>("FileCopy", f);
+        using (AndroidJavaClass ajc = GetPluginClass()) return ajc.CallStatic<bool>("FileCopy", f);
     }
   
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Linq;
 
 /// <summary>
 /// Hidden developer overlay. Awake builds a world-space canvas and one button per BUTTON_NAME_TABLE
@@ -21,10 +22,10 @@ public class DebugUtil : MonoBehaviour {
 
     private const float LOG_UPDATE_SPAN = 5.0f;
     /// <summary>
-    /// One last-print time per throttled log type; ULT_MODE_MAX sizes the array and is also the
-    /// default that means "never throttle".
+    /// One last-print time per throttled log type (minus infinity until the first print);
+    /// ULT_MODE_MAX sizes the array and is also the default that means "never throttle".
     /// </summary>
-    private static float[] mst_SaveTimeList = new float[(int)ENUM_UPDATE_LOG_TYPE.ULT_MODE_MAX];
+    private static float[] mst_SaveTimeList = Enumerable.Repeat( float.NegativeInfinity, (int)ENUM_UPDATE_LOG_TYPE.ULT_MODE_MAX ).ToArray();
 
     private GameObject m_goCanvas = null;
     private bool m_isButtonViewChange = false;

@@ -49,7 +49,7 @@ public class HashtableUtil : MonoBehaviour
 				{
 					return true;
 				}
-				else if ((object)dey.Value.GetType() == typeof(Hashtable))
+				else if ((object)dey.Value?.GetType() == typeof(Hashtable))
 				{
 					//キーの変数にハッシュデータが存在する場合はもう一度取得しに行く
 					Hashtable keyValue;
@@ -85,12 +85,16 @@ public class HashtableUtil : MonoBehaviour
 				{
 					return spriteHt;
 				}
-				else if ((object)dey.Value.GetType() == typeof(Hashtable))
+				else if ((object)dey.Value?.GetType() == typeof(Hashtable))
 				{
 					//キーの変数にハッシュデータが存在する場合はもう一度取得しに行く
 					Hashtable keyValue;
 					keyValue = (Hashtable)dey.Value;
-					getHastableValue(keyValue, keyName);
+					Hashtable found = getHastableOfKey(keyValue, keyName);
+					if(found != null)
+					{
+						return found;
+					}
 				}
 				    
 			}

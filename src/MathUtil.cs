@@ -6,11 +6,11 @@ public class MathUtil
 	//##############################
 	//ランダム
 	//##############################
+	// One generator for all calls: a new time-seeded one per call repeats its number within a tick.
+	private static System.Random mst_Random = new System.Random ();
+
 	public static int generateRandumInt(){
-		// A new time-seeded generator on each call, so calls close together can return the same
-		// number.
-		System.Random rnd = new System.Random ();
-		int randomInt = rnd.Next();
+		int randomInt = mst_Random.Next();
 		return randomInt;
 	}
 	public static int generateRandumInt(int max){
@@ -19,8 +19,7 @@ public class MathUtil
 		return randomInt;
 	}
 	public static int generateRandumInt(int min, int max){
-		System.Random rnd = new System.Random ();
-		int randomInt = rnd.Next(min, max);
+		int randomInt = mst_Random.Next(min, max);
 		return randomInt;
 	}
 

@@ -106,8 +106,9 @@ public class ObjectDumper : MonoBehaviour {
 			spacef += "  ";
 		}
 
-		// Exact type match, so subclasses of ArrayList or Hashtable print via ToString.
-		if (tree.GetType() == typeof(ArrayList))
+		// Exact type match, so subclasses of ArrayList or Hashtable print via ToString; a null
+		// prints as an empty entry.
+		if (tree?.GetType() == typeof(ArrayList))
 		{
 			sb.Append("[\n");
 
@@ -117,7 +118,7 @@ public class ObjectDumper : MonoBehaviour {
 			}
 			sb.Append(spacef + "]\n");
 		}
-		else if (tree.GetType() == typeof(Hashtable))
+		else if (tree?.GetType() == typeof(Hashtable))
 		{
 			sb.Append("{\n");
 
@@ -133,7 +134,7 @@ public class ObjectDumper : MonoBehaviour {
 		}
 		else
 		{
-			sb.Append(spacef + tree.ToString());
+			sb.Append(spacef + tree);
 			sb.Append(spacef + "\n");
 
 		}
@@ -178,7 +179,7 @@ public class ObjectDumper : MonoBehaviour {
 		}
 		// typeVal tells each child how to print itself. Array elements go inline followed by a
 		// comma, a key prints as "[key] =>", and its value follows after a tab.
-		if (tree.GetType () == typeof(ArrayList)) {
+		if (tree?.GetType () == typeof(ArrayList)) {
 			typeVal = "ArrayList";
 			
 			ArrayList arr = (ArrayList)tree;
@@ -193,7 +194,7 @@ public class ObjectDumper : MonoBehaviour {
 			sb.Append ("] ");
 			sb.Append ("}\n");
 			
-		} else if (tree.GetType () == typeof(Hashtable)) {
+		} else if (tree?.GetType () == typeof(Hashtable)) {
 			typeVal = "Hashtable";
 			Hashtable ht = (Hashtable)tree;
 			sb.Append ("HashTable(" + ht.Count + "){\n");
@@ -206,9 +207,9 @@ public class ObjectDumper : MonoBehaviour {
 				Parse_kai (kv.Value, sb, nest, typeVal);
 			}
 			sb.Append (tabf + tabf_2 + "}\n");
-		} else if (tree.GetType () == typeof(int[]) ||
-				 tree.GetType () == typeof(float[]) ||
-				 tree.GetType () == typeof(string[])) {
+		} else if (tree?.GetType () == typeof(int[]) ||
+				 tree?.GetType () == typeof(float[]) ||
+				 tree?.GetType () == typeof(string[])) {
 			typeVal = "Array";
 			Array arr = (Array)tree;
 			sb.Append ("Array(" + arr.Length + "){");

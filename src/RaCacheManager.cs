@@ -62,12 +62,14 @@ public class RaCacheManager<T> where T : class {
 	}
 
 	/// <summary>
-	/// Adding an existing key throws from Dictionary.Add after a slot may already have been
-	/// evicted.
+	/// Adding an existing key replaces its entry, with a fresh stamp, and evicts nothing.
 	/// </summary>
 	public bool add(string i_Key, T io_Value) {
 		if (null == m_BankDynamic) {
 			return false;
+		}
+		if (this.m_BankDynamic.Remove(i_Key)) {
+			this.m_DynamicBankCount--;
 		}
 		if (this.m_DynamicBankCount >= this.m_DynamicBankMax) {
 			_removeOne();

@@ -324,8 +324,8 @@ public static class RaJsonUtil {
             success = _serializeArray((ArrayList)value, builder);
         }
         else if (_isNumeric(value)) {
-            // Anything whose ToString parses as a double is written as a number, including a
-            // numeric-looking object that is not a number type.
+            // A convertible value (not a char) whose ToString parses as a double is written as a
+            // number.
             success = _serializeNumber(Convert.ToDouble(value), builder);
         }
         else if ((value is Boolean) && ((Boolean)value == true)) {
@@ -345,7 +345,7 @@ public static class RaJsonUtil {
 
     private static bool _isNumeric(object o) {
         double result;
-        return (o == null) ? false : double.TryParse(o.ToString(), out result);
+        return (!(o is IConvertible) || o is char) ? false : double.TryParse(o.ToString(), out result);
     }
 
     private static bool _serializeString(string aString, StringBuilder builder) {
@@ -457,7 +457,7 @@ public static class RaJsonUtil {
 			int	index	= 0;
 			result	= _parseValue(json, i_bUseFloat, ref index, ref success);
 		}
-		return result;
+		return (success ? result : null);
     }
 
     /// <summary>

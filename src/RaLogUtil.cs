@@ -9,8 +9,9 @@ public static class RaLogUtil {
 	/// </summary>
 	private static void _log(string i_Msg) {
 		/*output*/
-		AndroidJavaClass aj = new AndroidJavaClass("android.util.Log");
-		aj.CallStatic<int>("i", "UnityApp", i_Msg);
+		using (AndroidJavaClass aj = new AndroidJavaClass("android.util.Log")) {
+			aj.CallStatic<int>("i", "UnityApp", i_Msg);
+		}
 	}
 
 	/// <summary>

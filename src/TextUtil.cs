@@ -33,7 +33,7 @@ public static class	TextUtil {
         }
 
         // 読み込んだデータを行に区切って代入
-        string [] stts = stringData.Split (';');
+        string [] stts = stringData.Split ('\n');
 
         string[] splitString;
         string sendString = string.Empty;
@@ -42,11 +42,11 @@ public static class	TextUtil {
 
         for (int i = 0; i != stts.Length; i++)
         {
-            index = stts[i].IndexOf(tagName);
-            if (index != -1)
+            // The entry's key must be the whole quoted tag at the line's start.
+            if (stts[i].TrimStart().StartsWith("\"" + tagName + "\"", StringComparison.Ordinal))
             {
-                // Only the text between the first and second '=' is used as the value.
-                splitString = stts[i].Split('=');
+                // Everything after the first '=' is the value.
+                splitString = stts[i].Split(new char[] { '=' }, 2);
 
                 // Escapes are turned into real characters before the quotes are located.
                 splitString[1] = splitString[1].Replace("\\n", "\n");
@@ -58,9 +58,9 @@ public static class	TextUtil {
                 splitString[1] = splitString[1].Remove(index,2);
 
                 // An escaped quote inside the value becomes a plain quote, but the closing quote
-                // is still the last one, so it is the one removed.
+                // is still the last one, so it is removed with the ';' after it.
                 index = splitString[1].LastIndexOf("\""); 
-                sendString = splitString[1].Remove(index,1);
+                sendString = splitString[1].Remove(index);
 
                 break;
             }

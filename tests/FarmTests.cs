@@ -142,6 +142,18 @@ public class FarmTests
 	}
 
 	[Fact]
+	public void FoodTexts_EachKeyGetsItsWholeText_ThoughTheRepeatComesFirstAndHoldsASemicolonAndAnEquals()
+	{
+		GameData g = WithSave(new PlayerRun().dataDir, false, null);
+		UnityEngine.TextAsset table = new UnityEngine.TextAsset();
+		typeof(UnityEngine.TextAsset).GetField("m_Text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(table,
+			"\"mode00.フード1_re\" = \"Super food is in use; buy it again = 3 new hours?\";\n\"mode00.フード1\" = \"Super food: 120.\\nBuy it?\";\n");
+		g.cacheTextAsset.addFix("string/" + LocalizeUtil.localizeSelectString() + "/Localizable", table);
+		Assert.Equal("Super food: 120.\nBuy it?", TextUtil.getTargetString("mode00.フード1"));
+		Assert.Equal("Super food is in use; buy it again = 3 new hours?", TextUtil.getTargetString("mode00.フード1_re"));
+	}
+
+	[Fact]
 	public void FoodGauge_RunsDownWithTheFoodsTime_AndTheFoodRunsOut()
 	{
 		string half = Install(2.5, g => g.setFeedType(2)).run(Farm("screen"));

@@ -138,10 +138,11 @@ namespace UnityEngine
     }
 
     /// <summary>The phone's Java classes: answers the language and the silent mode, and logs.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
+        public void Dispose() { }
 
         public T CallStatic<T>(string methodName, params object[] args)
         {
