@@ -9,7 +9,7 @@ public class ArrayUtil : MonoBehaviour {
 
 	/// <summary>
 	/// Splits on commas only; any name other than "int" gives a float array. Parse throws on empty
-	/// items, so "1,,2" fails, and float.Parse uses the device culture.
+	/// items, so "1,,2" fails, and floats read a decimal point whatever the device culture.
 	/// </summary>
 	public static Array convertNumberArray(string value, string name) {
 		string[] values = value.Split (',');
@@ -25,7 +25,7 @@ public class ArrayUtil : MonoBehaviour {
 				} else {
 						float[] convertValues = new float[max];
 			for (int i = 0; i < values.Length; i++) {
-								convertValues [i] = float.Parse (values [i]);
+								convertValues [i] = float.Parse (values [i], System.Globalization.CultureInfo.InvariantCulture);
 						}
 					
 						return convertValues;

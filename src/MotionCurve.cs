@@ -64,8 +64,8 @@ public class MotionCurve {
 
     // Tangents are halved before use; s is the 0..1 fraction between the two keys, computed in
     // double.
-    float h1 = t1 / 2;
-    float h2 = t0 / 2;
+    float h1 = t0 / 2;
+    float h2 = t1 / 2;
     double s = ((double)position - p0.x) / (p1.x - p0.x);
     double s2 = s * s;
     double s3 = s2 * s;
@@ -157,8 +157,9 @@ public class MotionCurve {
       float t0 = key.tangentOut;
       float t1 = nextKey.tangentIn;
 
-      // Equal tangents use a straight line: keys (0,0) and (10,1) at position 5 give 0.5.
-      if (t0 == t1) {
+      // Tangents that make the Hermite a straight line (each twice the value change, as hermite_
+      // halves them) use the line: keys (0,0) and (10,1) with tangents 2 at position 5 give 0.5.
+      if (t0 == t1 && t0 / 2 == p1.y - p0.y) {
 
         value = (p0.y + (p1.y - p0.y) * (position - p0.x) / (p1.x - p0.x));
       } else {
@@ -178,13 +179,13 @@ public class MotionCurve {
     // The attribute name is spelled this way in the data and must match it.
     string buf = curveElement.GetAttribute ("evalute");
     curveId = int.Parse (buf);
-    // Fixed path: three levels down, then the third sibling holds the key text; any other XML
-    // layout throws here.
-    curveElement = (XmlElement)curveElement.FirstChild;
-    curveElement = (XmlElement)curveElement.FirstChild;
-    curveElement = (XmlElement)curveElement.FirstChild;
-    curveElement = (XmlElement)curveElement.NextSibling;
-    curveElement = (XmlElement)curveElement.NextSibling;
+    // Fixed path over child elements (comments are skipped): three levels down, then the third
+    // sibling holds the key text; any other XML layout throws here.
+    curveElement = (XmlElement)curveElement.SelectSingleNode ("*");
+    curveElement = (XmlElement)curveElement.SelectSingleNode ("*");
+    curveElement = (XmlElement)curveElement.SelectSingleNode ("*");
+    curveElement = (XmlElement)curveElement.SelectSingleNode ("following-sibling::*");
+    curveElement = (XmlElement)curveElement.SelectSingleNode ("following-sibling::*");
     string innText = curveElement.InnerText.ToString ();
 
     // Keys are groups of five space-separated fields; a count not divisible by five throws in

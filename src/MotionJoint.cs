@@ -49,16 +49,15 @@ public class MotionJoint {
   public MotionJoint readJointXml(XmlElement jointElement) {
     bindName = jointElement.GetAttribute ("bind_name");
 
-    // Each child element is read as one curve; a non-element child such as a comment fails the
-    // cast.
-    jointElement = (XmlElement)jointElement.FirstChild;
+    // Each child element is read as one curve; a non-element child such as a comment is skipped.
+    jointElement = (XmlElement)jointElement.SelectSingleNode ("*");
 
     while (jointElement != null) {
       MotionCurve curve = new MotionCurve ();
       curve = curve.readCurveXml (jointElement);
       curves.Add (curve);
 
-      jointElement = (XmlElement)jointElement.NextSibling;
+      jointElement = (XmlElement)jointElement.SelectSingleNode ("following-sibling::*");
     }
     return this;
   }

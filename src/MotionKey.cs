@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// モーションKey
@@ -47,12 +48,12 @@ public class MotionKey {
   /// キー配列を読み込む
   /// </summary>
   public MotionKey readKeyArray (string[] keyArray, int startIndex) {
-    // Fields in order: position, value, in tangent, out tangent, interpolation mode; float.Parse
-    // uses the current culture.
-    position = float.Parse (keyArray [startIndex]);
-    paramValue = float.Parse (keyArray [startIndex + 1]);
-    tangentIn = float.Parse (keyArray [startIndex + 2]);
-    tangentOut = float.Parse (keyArray [startIndex + 3]);
+    // Fields in order: position, value, in tangent, out tangent, interpolation mode; the data
+    // always writes a decimal point, whatever the device's culture.
+    position = float.Parse (keyArray [startIndex], CultureInfo.InvariantCulture);
+    paramValue = float.Parse (keyArray [startIndex + 1], CultureInfo.InvariantCulture);
+    tangentIn = float.Parse (keyArray [startIndex + 2], CultureInfo.InvariantCulture);
+    tangentOut = float.Parse (keyArray [startIndex + 3], CultureInfo.InvariantCulture);
 
     string step = keyArray [startIndex + 4];
     // Only the exact text "Smooth" interpolates; anything else holds the value until the next key.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// モーションモデル
@@ -56,9 +57,9 @@ public class MotionModel {
     modelName =  motionElement.GetAttribute("name");
 
     MotionValue motionValue = new MotionValue();
-    motionValue.maxPositon = float.Parse(motionElement.GetAttribute("max_position"));
-    motionValue.minPositon = float.Parse(motionElement.GetAttribute("min_position"));
-    motionValue.animeFrame = float.Parse(motionElement.GetAttribute("anime_frame"));
+    motionValue.maxPositon = float.Parse(motionElement.GetAttribute("max_position"), CultureInfo.InvariantCulture);
+    motionValue.minPositon = float.Parse(motionElement.GetAttribute("min_position"), CultureInfo.InvariantCulture);
+    motionValue.animeFrame = float.Parse(motionElement.GetAttribute("anime_frame"), CultureInfo.InvariantCulture);
     // Step per tick: min 0, max 100, 50 frames gives 2 per tick.
     motionValue.deltaValue = (motionValue.maxPositon - motionValue.minPositon) / motionValue.animeFrame;
     motionValue.framePosition = motionValue.minPositon;
@@ -78,15 +79,15 @@ public class MotionModel {
 
     // Only one MotionValue is added, which callers read as index 0.
     m_ValueArray.Add(motionValue);
-    // Every child element is a joint; non-element children fail the cast.
-    motionElement = (XmlElement)motionElement.FirstChild;
+    // Every child element is a joint; comments and other non-element children are skipped.
+    motionElement = (XmlElement)motionElement.SelectSingleNode("*");
 
     while (motionElement != null) {
       MotionJoint motionJoint = new MotionJoint ();
       motionJoint = motionJoint.readJointXml (motionElement);
       m_JointArray.Add (motionJoint);
 
-      motionElement = (XmlElement)motionElement.NextSibling;
+      motionElement = (XmlElement)motionElement.SelectSingleNode("following-sibling::*");
     }
     return this;
   }

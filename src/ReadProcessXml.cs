@@ -63,7 +63,7 @@ public class ReadProcessXml
         }
 
 		if (currentElement.Name.Equals("motion")) {
-			for (XmlElement childmodel = (XmlElement)currentElement.FirstChild; childmodel != null; childmodel = (XmlElement)childmodel.NextSibling) {
+			for (XmlElement childmodel = (XmlElement)currentElement.SelectSingleNode("*"); childmodel != null; childmodel = (XmlElement)childmodel.SelectSingleNode("following-sibling::*")) {
                 pearsMotionModel(childmodel);
 			}
 		}
@@ -92,7 +92,7 @@ public class ReadProcessXml
 		XmlElement currentElement = (XmlElement)layoutRootElement.FirstChild;
 		currentElement = (XmlElement)currentElement.NextSibling;
 		if (currentElement.Name.Equals("motion")) {
-			for (XmlElement childmodel = (XmlElement)currentElement.FirstChild; childmodel != null; childmodel = (XmlElement)childmodel.NextSibling) {
+			for (XmlElement childmodel = (XmlElement)currentElement.SelectSingleNode("*"); childmodel != null; childmodel = (XmlElement)childmodel.SelectSingleNode("following-sibling::*")) {
                 pearsMotionModel(childmodel);
 			}
         }
@@ -126,8 +126,7 @@ public class ReadProcessXml
     /// <summary>
     /// Builds the list of Resources paths for one image block. A list entry's position is the
     /// "index" a cell refers to. Reading stops at the first child that is not "new", and entries
-    /// whose type is not "texture" are skipped. Because of that, an index can point at a different
-    /// entry than its position in the XML.
+    /// whose type is not "texture" hold null.
     /// </summary>
     ArrayList parseImageBlock(string i_folderName, XmlElement imageElement)
     {
@@ -175,6 +174,8 @@ public class ReadProcessXml
 				pathPath = folderName + pathPath;
 
                 imagePathAry.Add(pathPath);
+            } else {
+                imagePathAry.Add(null);
             }
         }
         return imagePathAry;
@@ -409,7 +410,7 @@ public class ReadProcessXml
         currentElement = (XmlElement)currentElement.NextSibling;
         if (currentElement.Name.Equals("motion"))
         {
-            for (XmlElement childmodel = (XmlElement)currentElement.FirstChild; childmodel != null; childmodel = (XmlElement)childmodel.NextSibling)
+            for (XmlElement childmodel = (XmlElement)currentElement.SelectSingleNode("*"); childmodel != null; childmodel = (XmlElement)childmodel.SelectSingleNode("following-sibling::*"))
             {
                 pearsMotionModel(childmodel);
             }

@@ -361,7 +361,7 @@ public class SceneWorkUtil
         GameObject parentGameObject = GameObject.Find(modelNametemp);
         if (parentGameObject == null) { } else {
             nodeObject.rootDisting = modelName;
-            nodeObject.addChild( parentGameObject, nodeObject);
+            nodeObject.addChild( parentGameObject, seatchNodeObject(nodeObjectArray, modelNametemp));
         }
     }
 

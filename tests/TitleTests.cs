@@ -1,7 +1,9 @@
+using System.Collections;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml;
 using Xunit;
 using static PlayerRun;
 
@@ -117,5 +119,68 @@ public class TitleTests
 		Assert.Contains("[open url]", output);
 		Assert.Equal(2, screens.Length);
 		Assert.DoesNotContain("[scene] Scene_mode00", output);
+	}
+
+	/// <summary>A layout read as the scenes read it (in-process); its sprite models go into sprites.</summary>
+	static ReadProcessXml Read(XmlElement root, Hashtable sprites)
+	{
+		ReadProcessXml read = new ReadProcessXml();
+		read.splitLayoutModel("f/", sprites, root ?? read.parseXml("layout/layout_title"));
+		return read;
+	}
+
+	static XmlElement Layout(string sprite, string keys, string comment = "")
+	{
+		XmlDocument d = new XmlDocument();
+		d.LoadXml("<layout><sprite>" + sprite + "</sprite><motion>" + comment + "<model name=\"m\" max_position=\"7.5\" min_position=\"0\" anime_frame=\"5\" enable=\"1\" edge_type=\"0\">"
+			+ comment + "<joint bind_name=\"a\">" + comment + "<curve evalute=\"13\"><animation><keyframes>" + comment + "<count>2</count><interpolation>Smooth</interpolation><keys>"
+			+ keys + "</keys></keyframes></animation></curve></joint></model></motion></layout>");
+		return d.DocumentElement;
+	}
+
+	static MotionCurve Curve(ReadProcessXml read, string model) { return new SceneWorkUtil().searchMotionItems(read.motionItems, model).m_JointArray[0].curves[0]; }
+
+	[Fact]
+	public void Layout_IsReadAsWritten_InACommaDecimalLocale_WithComments_AndImagesOfOtherTypes()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			Hashtable sprites = new Hashtable();
+			ReadProcessXml read = Read(Layout("<model name=\"s\"><image><new type=\"font\" path=\"a\"/><new type=\"texture\" path=\"b.png\"/></image><layer>"
+				+ "<new type=\"root\" name=\"root\" visible=\"true\" scale=\"1,1\" rotation=\"0\" filter=\"0\" calc=\"0\" material=\"1,1,1,1\" translation=\"0,0,0\" rectangle=\"-27.5,-24,55,48\"/></layer></model>",
+				"0 1 0 0 Smooth 7.5 0.2 0 0 Smooth", "<!-- note -->"), sprites);
+			Hashtable model = (Hashtable)sprites["s"];
+			Assert.Equal("f/b", ((ArrayList)model["path"])[1]);
+			Assert.Equal(-55f, ((float[])((Hashtable)model["root"])["rectangle"])[0]);
+			MotionModel motion = (MotionModel)read.motionItems[0];
+			Assert.Equal(1.5f, motion.m_ValueArray[0].deltaValue);
+			MotionKey key = Curve(read, "m").keys[1];
+			Assert.Equal(new[] { 7.5f, 0.2f }, new[] { key.position, key.paramValue });
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void MotionCurves_FollowTheirKeysTangents()
+	{
+		// the blink's flat keys ease out of 1 towards 0.2: a quarter of the way it has fallen 0.125, not a line's 0.2
+		Assert.Equal(0.875, Curve(Read(null, new Hashtable()), "タッチ点滅").valueAtPosition(5), 3);
+		// leaving 0 with an out tangent of 2 and arriving at 1 flat
+		Assert.Equal(0.625, Curve(Read(Layout("", "0 0 0 2 Smooth 10 1 0 0 Smooth"), new Hashtable()), "m").valueAtPosition(5), 3);
+	}
+
+	[Fact]
+	public void NestedModels_HangUnderTheirNodes()
+	{
+		Hashtable sprites = new Hashtable();
+		Read(null, sprites);
+		SceneWorkUtil work = new SceneWorkUtil();
+		work.createGameObjectAuto(sprites, "レイアウト", true);
+		work.appliesHierarchy(work.nodeObjectArray);
+		NodeObject root = work.seatchNodeObject(work.nodeObjectArray, "root:・MoreGames");
+		Assert.Equal("※MoreGames", root.parent);
+		Assert.Contains(root, work.seatchNodeObject(work.nodeObjectArray, "※MoreGames").childNode.Cast<NodeObject>());
 	}
 }
