@@ -305,6 +305,7 @@ public class MeshManager : PMOneDrawMeshManagerBase
 				//ゲームオブジェクトの破棄
 				if( null != obj_data.gameObject )
 				{
+					Object.Destroy( obj_data.gameObject.GetComponent<Renderer>().sharedMaterial );
 					GameObject.Destroy( obj_data.gameObject );
 				}
 				//メッシュリソースの解放
@@ -345,14 +346,14 @@ public class MeshManager : PMOneDrawMeshManagerBase
 	/// <returns></returns>
 	public int add( string i_TextureName )
 	{
-		// The handle is returned even when the texture name is unknown, but then it is not
-		// registered and the counter does not advance, so the next add returns the same value.
-		int handle = m_HandleIndex;
+		// An unknown texture name registers nothing and returns -1, a handle no sprite ever gets.
+		int handle = -1;
 		NMeshParam p = new NMeshParam();
 		NMeshObjData edit_data = _findNMeshObjData( i_TextureName );
 
 		if( null != edit_data )
 		{
+			handle = m_HandleIndex;
 			//小クラス追加
 			p.refMeshObjData = edit_data;
 			//スプライトを追加する

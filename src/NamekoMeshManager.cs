@@ -476,6 +476,8 @@ public class NamekoMeshManager : PMOneDrawMeshManagerBase
 				// elsewhere are skipped.
 				if(null != (UnityEngine.Object)(param.gameObject))
 				{
+					UnityEngine.Object.Destroy(param.meshFilter.sharedMesh);
+					UnityEngine.Object.Destroy(param.gameObject.GetComponent<Renderer>().sharedMaterial);
 					UnityEngine.Object.Destroy((UnityEngine.Object)(param.gameObject));
 				}
 			}
@@ -511,14 +513,15 @@ public class NamekoMeshManager : PMOneDrawMeshManagerBase
 	/// </summary>
 	public int add(string i_TextureName)
 	{
-		int				RetHandle = m_HandleIndex;
+		int				RetHandle = -1;
 		NMeshParam		param = new NMeshParam();
 		
 		NMeshObjData	prmNMDObj = _findNMeshObjData(i_TextureName);
-		// For an unknown texture name nothing is registered and the counter is not advanced. The
-		// returned handle is then absent from the map, so update() and remove() ignore it.
+		// For an unknown texture name nothing is registered and -1 is returned, a handle no sprite
+		// ever gets, so update() and remove() ignore it.
 		if(null != prmNMDObj)
 		{
+			RetHandle = m_HandleIndex;
 			param.refMeshObjData = prmNMDObj;
 			param.spmParam = _createSpriteMeshParam(prmNMDObj);
 			param.spmParam.isEnable = true;

@@ -236,25 +236,21 @@ public class PMNumberManager : PMOneDrawMeshManagerBase {
 	}
 
 	/// <summary>
-	/// Returns the keys of the mesh objects that have at least one instance. i_Delta is not read,
-	/// and the frame never advances here.
+	/// Returns the keys of every mesh object, an emptied one too, so removed instances stop
+	/// drawing. i_Delta is not read, and the frame never advances here.
 	/// </summary>
 	Dictionary<string, bool> _updateAnimation(float i_Delta) {	//まずUV&MESH更新
 		Dictionary<string, bool> result = new Dictionary<string, bool>();
 		
 		//keyが置いてある場所(animObjData)ごとにループ
 		foreach(KeyValuePair<string, List<EffPlayerParam> > it in m_PLayerList) {
+			result.Add(it.Key, true);
 			//今回更新するeffectobjectがあるanimの名前が入ったリスト
 			foreach(EffPlayerParam obj in it.Value) {
 				bool updateResult = false;
 				updateResult = true;
 				if(updateResult) {
-					bool flag = false;
 					_updateFrame(obj);
-					// This records each key once, however many instances it has.
-					if(!result.TryGetValue(it.Key, out flag)) {
-						result.Add(it.Key, true);
-					}
 				}
 			}
 		}
@@ -263,8 +259,7 @@ public class PMNumberManager : PMOneDrawMeshManagerBase {
 	}
 
 	/// <summary>
-	/// A mesh object with no instances this frame is missing from the map, so its triangles are not
-	/// rebuilt and its last mesh stays as it was.
+	/// Rebuilds the triangles of each mesh object in the map; one with no instances gets none.
 	/// </summary>
 	void _updateTriangles(Dictionary<string, bool> i_UpdateMap) {//インデックスバッファの更新
 		foreach(KeyValuePair<string, bool> it in i_UpdateMap) {
@@ -327,7 +322,7 @@ public class PMNumberManager : PMOneDrawMeshManagerBase {
 			
 			//メッシュオブジェクトを作る
 			animObjData.gameObject	= new GameObject("_" + it.name);
-			// The mesh is created and owned here. destroy() later removes the GameObject.
+			// The mesh is created and owned here. destroy() later removes it with the GameObject.
 			animObjData.meshFilter	= (MeshFilter)animObjData.gameObject.AddComponent(typeof(MeshFilter));			//インスタンスのみ
 			animObjData.gameObject.AddComponent(typeof(MeshRenderer));						//レンダラー追加
 			Mesh	mesh			= new Mesh();								//メッシュ作る。
@@ -385,6 +380,8 @@ public class PMNumberManager : PMOneDrawMeshManagerBase {
 		if(m_AnimObjData != null) {
 			foreach(KeyValuePair<string,PMOneDrawMeshManagerBase.AnimObjData> it in m_AnimObjData) {
 				if(null != it.Value.gameObject) {
+					GameObject.Destroy(it.Value.meshFilter.sharedMesh);
+					GameObject.Destroy(it.Value.gameObject.GetComponent<Renderer>().sharedMaterial);
 					GameObject.Destroy(it.Value.gameObject);
 				}
 			}

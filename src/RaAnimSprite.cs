@@ -644,8 +644,9 @@ public class RaAnimSprite : RaSpriteBase
 			{
 				if (null != p.gameObject)
 				{
-					// Destroying each child object also takes its mesh renderer with it. The mesh
-					// and material objects created here are not destroyed explicitly.
+					// The mesh and material created here go with each child object.
+					MonoBehaviour.Destroy(p.meshFilter.sharedMesh);
+					MonoBehaviour.Destroy(p.gameObject.GetComponent<Renderer>().sharedMaterial);
 					MonoBehaviour.Destroy(p.gameObject);
 					p.gameObject	= null;
 				}
@@ -694,7 +695,7 @@ public class RaAnimSprite : RaSpriteBase
 		m_bExecUpdate	= false;
 
 		player.timeBuf	+= i_Delta;
-		while(0 < timeMax)
+		while(0 < timeMax && player.bPlay)
 		{
 			// The loop relies on fms > 0. With fms 0, frames still advance, but only up to the
 			// 3-frame cap.
@@ -711,8 +712,8 @@ public class RaAnimSprite : RaSpriteBase
 						playEndParam.animKey	= player.animSeqAndMesh.animKey;
 
 						// If the callback returns true the sequence loops. If it returns false
-						// playback stops, but the current cycle's remaining passes and the mesh
-						// update still run with frame past frameMax.
+						// playback stops: no further pass runs, and the mesh update runs once with
+						// frame past frameMax.
 						if (m_callbackPlayEnd(playEndParam))
 						{
 							//最終フレームを超えたので1フレームに戻す
@@ -770,8 +771,8 @@ public class RaAnimSprite : RaSpriteBase
 			//描画空オブジェクトの作成＆追加
 			AnimDestMesh	srcDestMesh	= m_AnimDestMeshList[overCounter];
 			AnimDestMesh	newDestMesh	= new AnimDestMesh();
-			// Copied objects keep their source names, because the sequence table below is rebuilt
-			// by matching names.
+			// Copied objects keep their source names; the sequence table below is rebuilt by
+			// list position, since every dest mesh of a sprite has the same name.
 			newDestMesh.gameObject		= new GameObject(srcDestMesh.gameObject.name);
 			newDestMesh.meshFilter		= (MeshFilter)newDestMesh.gameObject.AddComponent(typeof(MeshFilter));
 			MeshRenderer MR     		= (MeshRenderer)newDestMesh.gameObject.AddComponent(typeof(MeshRenderer));
@@ -830,12 +831,10 @@ public class RaAnimSprite : RaSpriteBase
 			set.animKey	 = p.Value.animKey;
 			set.seq		 = p.Value.seq;
 
-			//取得用アニメデスティネーションメッシュの名前
-			string	strName	= p.Value.destMesh.gameObject.name;
 			for(int overCounter = 0;overCounter < animDestMeshCount;overCounter++)
 			{
 				AnimDestMesh	newDestMesh	= newSprite.m_AnimDestMeshList[overCounter];
-				if (strName == newDestMesh.gameObject.name)
+				if (p.Value.destMesh == m_AnimDestMeshList[overCounter])
 				{
 					set.destMesh	= newDestMesh;
 					break;

@@ -107,6 +107,13 @@ public class RaSimpleSprite : RaSpriteBase
 	/// </summary>
 	public override void	destroy()
 	{
+		//initialize/cloneで作ったメッシュとマテリアルを破棄
+		MeshFilter		MF		= (null != m_Body) ? m_Body.GetComponent<MeshFilter>() : null;
+		if (null != MF)
+		{
+			Object.Destroy(MF.sharedMesh);
+			if (null != m_Body.GetComponent<Renderer>().sharedMaterial)	Object.Destroy(m_Body.GetComponent<Renderer>().sharedMaterial);
+		}
 		base.destroy();
 	}
 

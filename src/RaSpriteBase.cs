@@ -162,9 +162,7 @@ public abstract class RaSpriteBase {
 				child.transform.localScale		= scale;
 
 				Quaternion rot	= child.transform.localRotation;
-				rot.x *= m_Body.transform.localRotation.x;
-				rot.y *= m_Body.transform.localRotation.y;
-				rot.z *= m_Body.transform.localRotation.z;
+				rot = m_Body.transform.localRotation * rot;
 				child.transform.localRotation	= rot;
 			}
 			// Setting transform.parent keeps the child's world pose, so its local values are

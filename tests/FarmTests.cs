@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 using static PlayerRun;
 
 /// <summary>
 /// The farm (Scene_mode00), played through the player from the title. Saves are written and read
-/// in-process through DataSave; time passes by moving every date of the save back.
+/// in-process through DataSave; time passes by moving every date of the save back. Its number and
+/// nameko meshes, and the sprites, are also driven in-process.
 /// </summary>
 [Collection("GameData")]
 public class FarmTests
@@ -254,5 +257,61 @@ public class FarmTests
 		Assert.Equal(20, Saved(run).money);
 		output = run.run(Farm("pause", "resume", "wait 0.6", "click ※なめこ_02"));
 		Assert.Contains("> click ※なめこ_02\n[sound] sound/se004", output);
+	}
+
+	/// <summary>A number manager on the digits of common_number.json, as the farm sets it up (in-process).</summary>
+	static PMNumberManager Numbers(string name)
+	{
+		PMNumberManager.InitParam p = new PMNumberManager.InitParam { name = name, shader = Shader.Find("Shader/RaTransVerCol"), texture = new Texture(), animData = new RaAnimData() };
+		p.animData.initializeFromJson(((TextAsset)Resources.Load("common_number", typeof(TextAsset))).text, 2.0f);
+		PMNumberManager.initialize(-50, new List<PMNumberManager.InitParam> { p });
+		return PMNumberManager.getInstance();
+	}
+
+	[Fact]
+	public void Meshes_RemovedDigitsStopDrawing_AndAFailedAddGetsNoSpritesHandle()
+	{
+		PMNumberManager numbers = Numbers("digits-removed");
+		Mesh digits = GameObject.Find("_digits-removed").GetComponent<MeshFilter>().sharedMesh;
+		numbers.add("D_1", Vector2.zero, 0, 1);
+		numbers.update(0);
+		Assert.Equal(6, digits.triangles.Length);
+		numbers.removeAll();
+		numbers.update(0);
+		Assert.Empty(digits.triangles);
+
+		NamekoMeshManager.initialize(Shader.Find("Shader/RaTransVerCol"), new List<NamekoMeshManager.InitParam> { new NamekoMeshManager.InitParam { name = "nameko", texture = new Texture() } }, -300, 999999);
+		NamekoMeshManager namekos = NamekoMeshManager.getInstance(0);
+		Assert.NotEqual(namekos.add("no such texture"), namekos.add("nameko"));
+	}
+
+	[Fact]
+	public void Sprites_AnEndStopsPlayOnce_ACloneDrawsEachAnimInItsOwnMesh_DestroyFreesMeshes_AChildTurnsWithItsParent()
+	{
+		int ends = 0;
+		RaAnimSprite sprite = Numbers("digits-sprite").createEffectSprite("D_1", "sprite", e => { ends++; return false; }, null, 0);
+		sprite.play("D_1", true);
+		sprite.update(0.2f);			// more than three frame times past the one-frame digit
+		Assert.Equal(1, ends);
+		Assert.False(sprite.isPlay());
+
+		Texture other = new Texture();
+		RaAnimData data = new RaAnimData();
+		data.initializeFromJson("{\"h\":{\"fr\":30},\"ai\":{\"X\":{\"f\":1}},\"ci\":{\"X\":[{\"1\":[\"M\",1,-9,-12,9,-12,-9,12,9,12,0,1,0,1,100]}]}}", 1.0f);
+		sprite.addAnim(Shader.Find("Shader/RaTransVerCol"), data, other);
+		sprite.clone("sprite-clone", null, null).play("X", true);
+		Renderer shown = GameObject.Find("sprite-clone").transform.Cast<Transform>().Select(t => t.GetComponent<Renderer>()).Single(r => r.enabled);
+		Assert.Same(other, shown.sharedMaterial.mainTexture);
+
+		RaSimpleSprite parent = new RaSimpleSprite("simple-parent"), child = new RaSimpleSprite("simple-child");
+		child.initialize(Shader.Find("Shader/RaTransVerCol"), new Texture(), 10, 10, 0, 0.5f, 0.5f, 0, 0, 1, 1);
+		Mesh mesh = GameObject.Find("simple-child").GetComponent<MeshFilter>().sharedMesh;
+		Material material = GameObject.Find("simple-child").GetComponent<Renderer>().sharedMaterial;
+		GameObject.Find("simple-parent").transform.localEulerAngles = new Vector3(0, 0, 90);
+		parent.addChild(child, true);
+		Assert.Equal(90, GameObject.Find("simple-child").transform.eulerAngles.z, 3);
+		child.destroy();
+		PlayerLoop.frame();
+		Assert.True(mesh == null && material == null);
 	}
 }

@@ -32,6 +32,7 @@ namespace UnityEngine
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+        public static Quaternion operator *(Quaternion lhs, Quaternion rhs) { return Mul(lhs, rhs); }
 
         internal static Quaternion Mul(Quaternion a, Quaternion b)
         {
