@@ -749,7 +749,7 @@ public class Scene_mode01 : MonoBehaviour
 					// Both arrows are shown only when there is more than one page.
 					if (this.pageMax > 1) {
 						goLeftArrow.GetComponent<Renderer> ().enabled = true;
-						goLeftChoice.GetComponent<Renderer> ().enabled = true;
+						goLeftChoice.GetComponent<Renderer> ().enabled = false;
 						GetComponent<Scene_mode01_MouseClick>().arrowBusyFlag = false;
 					} else {
 						goLeftArrow.GetComponent<Renderer> ().enabled = false;
@@ -759,7 +759,7 @@ public class Scene_mode01 : MonoBehaviour
 
 					if (this.pageMax > 1) {
 						goRightArrow.GetComponent<Renderer> ().enabled = true;
-						goRightChoice.GetComponent<Renderer> ().enabled = true;
+						goRightChoice.GetComponent<Renderer> ().enabled = false;
 						GetComponent<Scene_mode01_MouseClick>().arrowBusyFlag = false;
 					} else {
 						goRightArrow.GetComponent<Renderer> ().enabled = false;

@@ -502,9 +502,8 @@ public class Scene_mode02 : MonoBehaviour
 		string changeTexture = "なめこ_"+num;
 		foreach(string str in thumbnailNamekoName)
 		{
-			changeTexture += str;
 			//GameObjectの検索
-			GameObject go = GameObject.Find(changeTexture);
+			GameObject go = GameObject.Find(changeTexture + str);
 			// 画像変更
 			CreateGameObject.changeTextur(go,texturePath);
 		}

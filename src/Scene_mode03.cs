@@ -650,11 +650,12 @@ public class Scene_mode03 : MonoBehaviour {
                                 }
                             } break;
 
+                            case ENUM_TELVOTRO_SAVE_STATE.BSS_MSG_RESULT_WAIT:
                             case ENUM_TELVOTRO_SAVE_STATE.BSS_ERRMSG_SAVE_WAIT:
                             case ENUM_TELVOTRO_SAVE_STATE.BSS_ERRMSG_SEND_WAIT:
                             {
-                                // Yes on an error dialog also leaves the flow. The only way to
-                                // retry is to press the save button again.
+                                // Yes on the result or an error dialog also leaves the flow. The
+                                // only way to retry is to press the save button again.
                                 bGoToOutBackUpMenu = true;
                             } break;
 

@@ -311,6 +311,7 @@ public class Scene_mode_base : MonoBehaviour
                     // Type 4 is the yes/no dialog where the back key means yes. Every other type
                     // treats the back key as its cancel-side button.
                     case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
+                        removeColliderTarget(mouseTargetSelect);
                         onYesClick();
                         break;
                     default:

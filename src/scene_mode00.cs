@@ -322,7 +322,7 @@ public class Scene_mode00 : MonoBehaviour
 		foreach(MotionModel motionMd in motionItems){
 			MotionJoint motionJoint = motionMd.m_JointArray[0];
 			
-			if(motionJoint.bindName != "本体" ||
+			if(motionJoint.bindName != "本体" &&
 				motionJoint.bindName != "・原木"){
 				//なめこは云わない。
 				sceneWork.createMotionControl(motionMd,nodeObjectArray);

@@ -204,7 +204,7 @@ public class seqToTutorial : MonoBehaviour {
 			}else
 			{
                 //移動通過軸1/t変換
-				value = FRAME_BEGIN_Y * (0.5f - t);
+				value = FRAME_BEGIN_Y * ((0.5f - t) * 2.0f);
 			}
 			
 			base_y = value;
