@@ -112,7 +112,8 @@ public class RaSimpleSprite : RaSpriteBase
 		if (null != MF)
 		{
 			Object.Destroy(MF.sharedMesh);
-			if (null != m_Body.GetComponent<Renderer>().sharedMaterial)	Object.Destroy(m_Body.GetComponent<Renderer>().sharedMaterial);
+			Material	mat		= m_Body.GetComponent<Renderer>().sharedMaterial;
+			if (null != mat)	Object.Destroy(mat);
 		}
 		base.destroy();
 	}

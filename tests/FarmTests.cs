@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -148,8 +149,8 @@ public class FarmTests
 	public void FoodTexts_EachKeyGetsItsWholeText_ThoughTheRepeatComesFirstAndHoldsASemicolonAndAnEquals()
 	{
 		GameData g = WithSave(new PlayerRun().dataDir, false, null);
-		UnityEngine.TextAsset table = new UnityEngine.TextAsset();
-		typeof(UnityEngine.TextAsset).GetField("m_Text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(table,
+		TextAsset table = new TextAsset();
+		typeof(TextAsset).GetField("m_Text", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(table,
 			"\"mode00.フード1_re\" = \"Super food is in use; buy it again = 3 new hours?\";\n\"mode00.フード1\" = \"Super food: 120.\\nBuy it?\";\n");
 		g.cacheTextAsset.addFix("string/" + LocalizeUtil.localizeSelectString() + "/Localizable", table);
 		Assert.Equal("Super food: 120.\nBuy it?", TextUtil.getTargetString("mode00.フード1"));
