@@ -88,8 +88,8 @@ public class TelvotroSaveController : MonoBehaviour
    public StrucTelvotroSaveData checkLastSaveState () {
       m_state = new StrucTelvotroSaveData ();
 
-      // A backup counts only once line 368 has run, so a failed attempt never starts the one-hour
-      // wait. Example: a backup at 10:00 UTC blocks until 11:00 UTC.
+      // A backup counts only once UploadComleteTelvotro succeeds, so a failed attempt never starts
+      // the one-hour wait. Example: a backup at 10:00 UTC blocks until 11:00 UTC.
       if ((DateTime.UtcNow - GameData.getInstance().lastServerBackUp).TotalHours < 1) {
          m_state.state = StrucTelvotroSaveData.STATE.ERROR_UNDER_HOUR;
       } else {
@@ -175,7 +175,7 @@ public class TelvotroSaveController : MonoBehaviour
 	*/
    //-----------------------------------------------------------------------
    void createUsetCallback (string dummy) {
-      // Cleared first so Update stops overwriting slot 0. Line 201 then sets that slot to 1.
+      // Cleared first so Update stops overwriting slot 0. UploadDataTelvotro then sets that slot to 1.
       isCreateUserData = false;
 
       if (m_createUserService.CheckCreateResultError) {
