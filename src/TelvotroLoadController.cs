@@ -93,12 +93,12 @@ public class TelvotroLoadController : MonoBehaviour
         yield return null;
         while (!w3.isDone)
         {
-            m_wwwProcessingProgressArray[0] = w3.progress;
+            m_wwwProcessingProgressArray[WWW_GET_LOAD_PATH] = w3.progress;
             setProcessingProgress();
 
             yield return new WaitForSeconds(1f);
         }
-        m_wwwProcessingProgressArray[0] = 1f;
+        m_wwwProcessingProgressArray[WWW_GET_LOAD_PATH] = 1f;
         setProcessingProgress();
 
         bool wwwError = w3.error != null;
@@ -154,12 +154,12 @@ public class TelvotroLoadController : MonoBehaviour
         yield return null;
         while (!w3GetData.isDone)
         {
-            m_wwwProcessingProgressArray[1] = w3GetData.progress;
+            m_wwwProcessingProgressArray[WWW_LOAD_SAVEDATA] = w3GetData.progress;
             setProcessingProgress();
 
             yield return new WaitForSeconds(1f);
         }
-        m_wwwProcessingProgressArray[1] = 1f;
+        m_wwwProcessingProgressArray[WWW_LOAD_SAVEDATA] = 1f;
         setProcessingProgress();
 
         wwwError = w3GetData.error != null;
@@ -202,12 +202,12 @@ public class TelvotroLoadController : MonoBehaviour
         yield return null;
         while (!w3Info.isDone)
         {
-            m_wwwProcessingProgressArray[2] = w3Info.progress;
+            m_wwwProcessingProgressArray[WWW_LOAD_END] = w3Info.progress;
             setProcessingProgress();
 
             yield return new WaitForSeconds(1f);
         }
-        m_wwwProcessingProgressArray[2] = 1f;
+        m_wwwProcessingProgressArray[WWW_LOAD_END] = 1f;
         setProcessingProgress();
 
         bool wwwError = w3Info.error != null;
