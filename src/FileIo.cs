@@ -412,14 +412,14 @@ public static class FileIo {
 
 		// Start from all ones and invert at the end. An empty list therefore gives 0xFFFFFFFF ^
 		// 0xFFFFFFFF = 0.
-		crc = (uint)DEFAULT_SEED;
+		crc = DEFAULT_SEED;
 		for (int i = 0, li = Lists.Count; i < li; i++) {
 			//intを4バイトに
 			byte[] byteData = System.BitConverter.GetBytes(Lists[i]);
 			for (int j = 0; j < 4; j++) {
 				// Bytes are fed in BitConverter's machine order. On other hardware the same values
 				// give a different CRC.
-				crc = (uint)((crc >> 8) ^ crc_table [(crc & 0xFF) ^ byteData [j]]);
+				crc = (crc >> 8) ^ crc_table [(crc & 0xFF) ^ byteData [j]];
 			}
 		}
 		crc_table = null;

@@ -433,7 +433,7 @@ public class TelvotroInputParts
 	private string prvGetText( ENUM_PARTS_INDEX i_Index )
 	{
 		// Looks up FieldBody by name every call, so the child must keep that name in the prefab.
-		GameObject					goChild		= (GameObject)m_goParts[ (int)i_Index ].transform.FindChild( "FieldBody" ).gameObject;
+		GameObject					goChild		= m_goParts[ (int)i_Index ].transform.FindChild( "FieldBody" ).gameObject;
 		var							tmpIF		= goChild.GetComponent<UnityEngine.UI.InputField>();
 		
 		//* テキストを取得する
