@@ -512,11 +512,11 @@ public class GameDataNameko
         }
 
         //なめこのデータはパーツごとに違いが無いので、本体データを間借りする
-        Hashtable hushhash = (Hashtable)((Hashtable)spriteModel["なめこ"])["本体"];
-        if (hushhash != null)
+        Hashtable bodyData = (Hashtable)((Hashtable)spriteModel["なめこ"])["本体"];
+        if (bodyData != null)
         {
-            size = (float[])hushhash["size"];
-            rectAngle = (float[])hushhash["rectangle"];
+            size = (float[])bodyData["size"];
+            rectAngle = (float[])bodyData["rectangle"];
         }
 
         // The idle motion starts at a random frame between its min and max positions, so mushrooms
