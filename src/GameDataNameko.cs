@@ -591,12 +591,12 @@ public class GameDataNameko
     public void setGameObjectIntoSelf()
     {
         string objectName = getBindGameObjectName(index);
-        GameObject gameData = GameObject.Find(objectName);
+        GameObject namekoObject = GameObject.Find(objectName);
         // Calling this adds another MeshFilter each time, so it should only run once per scene
         // object.
-        gameData.AddComponent(typeof(MeshFilter));
-        translation = gameData.transform.position;
-		self = gameData;
+        namekoObject.AddComponent(typeof(MeshFilter));
+        translation = namekoObject.transform.position;
+		self = namekoObject;
     }
 
     public void namekoHarvest()
