@@ -57,15 +57,15 @@ public class InfoDataLoder : MonoBehaviour
 		//文字列を１つ取得
 		//アプリ名
 		//URL
-		string[] currentLangNumber = readFromFile.Split(',');//文字列を分割して配列に
+		string[] infoFields = readFromFile.Split(',');//文字列を分割して配列に
 		// No comma means the text is treated as having no info.
-		if(currentLangNumber.Length < 2 )
+		if(infoFields.Length < 2 )
 		{
 			return null;
 		}
 
-		string appName = currentLangNumber[0];//最初のが取得したい値が入っている
-		string url = currentLangNumber[1];//2番目にURLが入っている
+		string appName = infoFields[0];//最初のが取得したい値が入っている
+		string url = infoFields[1];//2番目にURLが入っている
 		appName = appName.Trim();
 		url = url.Trim();
 	
