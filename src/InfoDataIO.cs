@@ -19,8 +19,7 @@ public class InfoDataIO
 	public static string getWebviewInfoPath()
 	{
 		// Returns an empty string when nothing has been saved yet.
-		string pathResult = PlayerPrefs.GetString(prepreInfoPath, string.Empty);
-		return pathResult;
+		return PlayerPrefs.GetString(prepreInfoPath, string.Empty);
 	}
 
 	/// <summary>
@@ -29,8 +28,7 @@ public class InfoDataIO
 	/// <returns>取得URLのKEY</returns>
 	public static string getWebviewInfoKey()
 	{
-		string keyResult = PlayerPrefs.GetString(prepreInfoKey, string.Empty);
-		return keyResult;
+		return PlayerPrefs.GetString(prepreInfoKey, string.Empty);
 	}
 	
 	/// <summary>
