@@ -38,7 +38,7 @@ public class HashtableUtil : MonoBehaviour
 		//キーの取得
 		foreach( object key in spriteHt){
 			//キーから対象のHashtableの存在を確認する
-			if((object)key.GetType() == typeof(DictionaryEntry))
+			if(key.GetType() == typeof(DictionaryEntry))
 			{
 				DictionaryEntry dey;
 				//key内にあるHashtableデータの取得
@@ -49,7 +49,7 @@ public class HashtableUtil : MonoBehaviour
 				{
 					return true;
 				}
-				else if ((object)dey.Value?.GetType() == typeof(Hashtable))
+				else if (dey.Value?.GetType() == typeof(Hashtable))
 				{
 					//キーの変数にハッシュデータが存在する場合はもう一度取得しに行く
 					Hashtable keyValue;
@@ -74,7 +74,7 @@ public class HashtableUtil : MonoBehaviour
 		//キーの取得
 		foreach( object key in spriteHt){
 			//キーから対象のHashtableの存在を確認する
-			if((object)key.GetType() == typeof(DictionaryEntry))
+			if(key.GetType() == typeof(DictionaryEntry))
 			{
 				DictionaryEntry dey;
 				//key内にあるHashtableデータの取得
@@ -85,7 +85,7 @@ public class HashtableUtil : MonoBehaviour
 				{
 					return spriteHt;
 				}
-				else if ((object)dey.Value?.GetType() == typeof(Hashtable))
+				else if (dey.Value?.GetType() == typeof(Hashtable))
 				{
 					//キーの変数にハッシュデータが存在する場合はもう一度取得しに行く
 					Hashtable keyValue;
