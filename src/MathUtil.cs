@@ -10,17 +10,14 @@ public class MathUtil
 	private static System.Random mst_Random = new System.Random ();
 
 	public static int generateRandumInt(){
-		int randomInt = mst_Random.Next();
-		return randomInt;
+		return mst_Random.Next();
 	}
 	public static int generateRandumInt(int max){
 		// Range with int arguments excludes max, so the result is 0 to max-1.
-		int randomInt = UnityEngine.Random.Range(0, max);
-		return randomInt;
+		return UnityEngine.Random.Range(0, max);
 	}
 	public static int generateRandumInt(int min, int max){
-		int randomInt = mst_Random.Next(min, max);
-		return randomInt;
+		return mst_Random.Next(min, max);
 	}
 
 	//##############################
