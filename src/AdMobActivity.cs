@@ -12,9 +12,7 @@ public class AdMobActivity {
     /// </summary>
     private static AndroidJavaClass GetPluginClass()
     {
-        AndroidJavaClass ajc = new AndroidJavaClass("jp.co.talroto.AdmobJava.AdmobController");
-
-        return ajc;
+        return new AndroidJavaClass("jp.co.talroto.AdmobJava.AdmobController");
     }
         
 
