@@ -367,9 +367,7 @@ public class DebugUtil : MonoBehaviour {
         GameObject Obj = GameObject.Find( objName );
         UnityEngine.UI.Text lText = Obj.GetComponentInChildren<UnityEngine.UI.Text>();
 
-        string sName = Screen.orientation.ToString();
-
-        lText.text = sName;
+        lText.text = Screen.orientation.ToString();
 
     }
 
