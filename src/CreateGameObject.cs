@@ -176,7 +176,7 @@ public class CreateGameObject : MonoBehaviour
 	        float         uvBottomRightY)
     {
 	    // Rebuilds the quad mesh on an existing object, adding a MeshFilter only if it is missing.
-	    // It needs a Renderer already present, or line 214 throws. i_fZ is unused.
+	    // It needs a Renderer already present, or the material assignment throws. i_fZ is unused.
 	    MeshFilter meshFilter;
 	    if( null == m_Body.GetComponent<MeshFilter>() )
 	    {
