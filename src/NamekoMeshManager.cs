@@ -474,11 +474,11 @@ public class NamekoMeshManager : PMOneDrawMeshManagerBase
 			{
 				// Unity's == reports already destroyed objects as null, so objects torn down
 				// elsewhere are skipped.
-				if(null != (UnityEngine.Object)(param.gameObject))
+				if(null != param.gameObject)
 				{
 					UnityEngine.Object.Destroy(param.meshFilter.sharedMesh);
 					UnityEngine.Object.Destroy(param.gameObject.GetComponent<Renderer>().sharedMaterial);
-					UnityEngine.Object.Destroy((UnityEngine.Object)(param.gameObject));
+					UnityEngine.Object.Destroy(param.gameObject);
 				}
 			}
 			m_NMeshObjDataList.Clear();
