@@ -22,7 +22,7 @@ public class ReadProcessXml
     /// </summary>
     public XmlElement parseXml(string xmlFileName) {
         xmlFileName = xmlFileName.Replace(".xml", string.Empty);
-		var textAsset = (TextAsset) Resources.Load(xmlFileName,typeof(TextAsset)) as TextAsset;
+		var textAsset = (TextAsset) Resources.Load(xmlFileName,typeof(TextAsset));
         string str = textAsset.ToString();
         // 65279 is U+FEFF, the byte order mark. LoadXml rejects text that has content before the
         // declaration, so it is stripped. An empty asset makes str[0] throw.
