@@ -480,7 +480,7 @@ public class SceneWorkUtil
     void setMoveMotionsToMotionModel(MotionModel motionModel, System.Collections.Generic.List<MotionControl> moveMotions){
 		MotionValue value = motionModel.m_ValueArray[0];
 
-		if (value.index != - 1) {
+		if (value.index != MotionValue.INDEX_NONE) {
 			//motionの再生中だったら既存のmotionをremove
 			value.removeMotionTimer(value.index);
 		}
