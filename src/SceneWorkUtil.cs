@@ -63,23 +63,19 @@ public class SceneWorkUtil
     }
 
     public Hashtable getHashtableValue(Hashtable thisHt, string keyOne) {
-        Hashtable returnHt = (Hashtable)thisHt[keyOne];
-        return returnHt;
+        return (Hashtable)thisHt[keyOne];
     }
 
     public Hashtable getHashtableValue(Hashtable thisHt, string keyOne, string keyTwo) {
-        Hashtable returnHt = (Hashtable)((Hashtable)thisHt[keyOne])[keyTwo];
-        return returnHt;
+        return (Hashtable)((Hashtable)thisHt[keyOne])[keyTwo];
     }
 
     public Hashtable getHashtableValue(Hashtable thisHt, string keyOne, string keyTwo, string keyThr) {
-        Hashtable returnHt = (Hashtable)((Hashtable)((Hashtable)thisHt[keyOne])[keyTwo])[keyThr];
-        return returnHt;
+        return (Hashtable)((Hashtable)((Hashtable)thisHt[keyOne])[keyTwo])[keyThr];
     }
 
     public ArrayList getImagePath(Hashtable thisHt, string keyOne) {
-        ArrayList returnHt = (ArrayList)((Hashtable)thisHt[keyOne])["path"];
-        return returnHt;
+        return (ArrayList)((Hashtable)thisHt[keyOne])["path"];
     }
 
     public GameObject createBlackSprite(){
