@@ -287,8 +287,7 @@ public class EffectUtil {
 			return 1.0f;
 		}
 		long t = now - stTime;
-		float l = (float)t / (float)Tdelta;
-		return l;
+		return (float)t / (float)Tdelta;
 	}
 
 
