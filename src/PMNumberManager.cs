@@ -453,8 +453,7 @@ public class PMNumberManager : PMOneDrawMeshManagerBase {
 			_updateFrame(pParam);
 			
 			//リストに登録
-			List<EffPlayerParam> pList = _PlayerParam;
-			pList.Add(pParam);
+			_PlayerParam.Add(pParam);
 			
 			bResult = true;
 		}
