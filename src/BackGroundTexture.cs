@@ -24,9 +24,9 @@ public class BackGroundTexture : MonoBehaviour {
 
 		string filePass = LocalizeUtil.localizeApp ("common/common");
 		//親Objectの空GameObjectを生成
-		float[] rot = {0.0f,600.0f,0.0f};
+		float[] pos = {0.0f,600.0f,0.0f};
 		// Builds the top background object with fixed size, position and UV values.
-		CreateGameObject.createObjectAuto ("上部背景画像",filePass,true,640.0f,240.0f,0.0f,-320.0f,-120.0f, 0.0f,0.625f,0.3125f,0.1171875f,rot,0);
+		CreateGameObject.createObjectAuto ("上部背景画像",filePass,true,640.0f,240.0f,0.0f,-320.0f,-120.0f, 0.0f,0.625f,0.3125f,0.1171875f,pos,0);
 
 	}
 	
