@@ -789,9 +789,9 @@ public class RaAnimSprite : RaSpriteBase
 				uv[innerCounter]				= srcDestMesh.uv[innerCounter];
 				colors[innerCounter]			= srcDestMesh.colors[innerCounter];
 			}
-			int						uvLen		= srcDestMesh.triangles.Length;
-			int[]					triangles	= new int[uvLen];
-			for(int inner2Counter = 0;inner2Counter < uvLen;inner2Counter++)
+			int						triangleLen	= srcDestMesh.triangles.Length;
+			int[]					triangles	= new int[triangleLen];
+			for(int inner2Counter = 0;inner2Counter < triangleLen;inner2Counter++)
 			{
 				triangles[inner2Counter]		= srcDestMesh.triangles[inner2Counter];
 			}

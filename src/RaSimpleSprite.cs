@@ -153,9 +153,9 @@ public class RaSimpleSprite : RaSpriteBase
 			uv[overCounter]				= mesh.uv[overCounter];
 			colors[overCounter]			= mesh.colors[overCounter];
 		}
-		int					uvLen		= mesh.triangles.Length;
-		int[] triangles	= new int[uvLen];
-		for(int overCounter = 0;overCounter < uvLen;overCounter++)
+		int					triangleLen	= mesh.triangles.Length;
+		int[] triangles	= new int[triangleLen];
+		for(int overCounter = 0;overCounter < triangleLen;overCounter++)
 		{
 			triangles[overCounter]		= mesh.triangles[overCounter];
 		}
