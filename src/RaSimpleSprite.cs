@@ -138,7 +138,7 @@ public class RaSimpleSprite : RaSpriteBase
 		MeshRenderer	NewMR			= (MeshRenderer)newSprite.m_Body.AddComponent(typeof(MeshRenderer));
 
 		//メッシュのコピー
-		Mesh				src	= new Mesh();
+		Mesh				newMesh	= new Mesh();
 		MeshFilter			MF		= (MeshFilter)m_Body.GetComponent(typeof(MeshFilter));
 		Mesh				mesh	= MF.sharedMesh;
 		// mesh.vertices, uv and colors each return a new array on every access. So this loop
@@ -159,12 +159,12 @@ public class RaSimpleSprite : RaSpriteBase
 		{
 			triangles[overCounter]		= mesh.triangles[overCounter];
 		}
-		src.name		= newSprite.m_Body.name;
-		src.vertices	= vertices;
-		src.uv			= uv;
-		src.colors		= colors;
-		src.triangles	= triangles;
-		NewMF.sharedMesh	= src;
+		newMesh.name		= newSprite.m_Body.name;
+		newMesh.vertices	= vertices;
+		newMesh.uv			= uv;
+		newMesh.colors		= colors;
+		newMesh.triangles	= triangles;
+		NewMF.sharedMesh	= newMesh;
 
 		//マテリアルのコピー
 		Material	sourceMat	= m_Body.GetComponent<Renderer>().material;
