@@ -322,17 +322,17 @@ public class MotionControl {
 
     Vector2[] uvsTest = new Vector2[4];
 
-    float one = curveTransX;
+    float u0 = curveTransX;
     // Example: with right-up 0.1 and left-bottom 0.2, the bottom V edge sits at 0.7 and the top at
     // 0.9.
-    float two = 1.0f - (curveTransRu + curveTransLb);
-    float three = curveTransX + curveTransLu;
-    float four = 1.0f - curveTransRu;
+    float v0 = 1.0f - (curveTransRu + curveTransLb);
+    float u1 = curveTransX + curveTransLu;
+    float v1 = 1.0f - curveTransRu;
 
-    uvsTest[0] = new Vector2(one, two);
-    uvsTest[1] = new Vector2(three, two);
-    uvsTest[2] = new Vector2(one, four);
-    uvsTest[3] = new Vector2(three, four);
+    uvsTest[0] = new Vector2(u0, v0);
+    uvsTest[1] = new Vector2(u1, v0);
+    uvsTest[2] = new Vector2(u0, v1);
+    uvsTest[3] = new Vector2(u1, v1);
 
     MeshFilter meshFilter = targetGameObject.GetComponent<MeshFilter>();
     Mesh mesh = meshFilter.sharedMesh;
