@@ -101,13 +101,13 @@ public class MotionValue {
   public MotionValue clone () {
     // Only playback values are copied; paused, animeFrame, the controls and the timer index are
     // reset.
-    MotionValue cloneMotionModel = new MotionValue();
-    cloneMotionModel.framePosition = framePosition;
-    cloneMotionModel.maxPositon = maxPositon;
-    cloneMotionModel.minPositon = minPositon;
-    cloneMotionModel.looped = looped;
-    cloneMotionModel.deltaValue = deltaValue;
-    return cloneMotionModel;
+    MotionValue cloneMotionValue = new MotionValue();
+    cloneMotionValue.framePosition = framePosition;
+    cloneMotionValue.maxPositon = maxPositon;
+    cloneMotionValue.minPositon = minPositon;
+    cloneMotionValue.looped = looped;
+    cloneMotionValue.deltaValue = deltaValue;
+    return cloneMotionValue;
   }
 
   /**
