@@ -150,11 +150,11 @@ public class CreateGameObject : MonoBehaviour
 	    // 境界線最適化
 	    mesh.RecalculateBounds();
 	    // オブジェクト回転
-	    Vector3 pos = guiTexture.transform.eulerAngles;
+	    Vector3 euler = guiTexture.transform.eulerAngles;
 	    // Overwrites the Z euler angle rather than adding to it; X and Y keep their current
 	    // values, which are zero on a new object.
-	    pos.z = i_RotDeg; // 回転を加算
-	    guiTexture.transform.eulerAngles = pos;
+	    euler.z = i_RotDeg; // 回転を加算
+	    guiTexture.transform.eulerAngles = euler;
 	    return guiTexture;
     }
 
