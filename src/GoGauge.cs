@@ -341,8 +341,8 @@ public class GoGauge : MonoBehaviour
 	//--------------------------
 	void moveSizeWidth (GameObject m_Body, float scaleX)
 	{
-		MeshFilter mesh = m_Body.GetComponent<MeshFilter>();
-		Mesh workMesh = mesh.sharedMesh;
+		MeshFilter meshFilter = m_Body.GetComponent<MeshFilter>();
+		Mesh workMesh = meshFilter.sharedMesh;
 		Vector2[]	map = workMesh.uv;
 		
 		//UVのサイズ計算
@@ -356,6 +356,6 @@ public class GoGauge : MonoBehaviour
 		map[3].x = map[0].x + size;
 		// Writes to the shared mesh, so any object using the same mesh sees the change.
 		workMesh.uv = map;
-		mesh.sharedMesh = workMesh;
+		meshFilter.sharedMesh = workMesh;
 	}
 }
