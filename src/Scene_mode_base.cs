@@ -310,7 +310,7 @@ public class Scene_mode_base : MonoBehaviour
                 switch (nowDialogType) {
                     // Type 4 is the yes/no dialog where the back key means yes. Every other type
                     // treats the back key as its cancel-side button.
-                    case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
+                    case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                         removeColliderTarget(mouseTargetSelect);
                         onYesClick();
                         break;
@@ -644,7 +644,7 @@ public class Scene_mode_base : MonoBehaviour
             // buttons show until a tap.
             switch (nowDialogType) {
             case 0:
-            case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES
+            case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                 selectedObj = sceneWork.seatchNodeObject(nodeObjectArrayDialog, "・いいえ:選択");
                 selectedObj.visible = false;
                 selectedObj.self.GetComponent<Renderer>().enabled = false;
@@ -939,7 +939,7 @@ public class Scene_mode_base : MonoBehaviour
     public void onEscepeButtonEvent() {
         switch (nowDialogType) {
             case 0:
-            case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES
+            case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                 removeColliderTarget(mouseTargetSelect);
                 onNoClick();
 
@@ -970,7 +970,7 @@ public class Scene_mode_base : MonoBehaviour
     private void selectMouseClickON(int nowDialogType) {
         switch (nowDialogType) {
             case 0:
-            case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES
+            case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                 setColliderTarget(mouseTargetSelect);
                 break;
             case 1:
@@ -994,7 +994,7 @@ public class Scene_mode_base : MonoBehaviour
     private void selectMouseClickOFF(int nowDialogType) {
         switch (nowDialogType) {
             case 0:
-            case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES
+            case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                 removeColliderTarget(mouseTargetSelect);
                 break;
             case 1:
@@ -1020,7 +1020,7 @@ public class Scene_mode_base : MonoBehaviour
         string[] arrTargetClicked = null;
         switch (nowDialogType) {
             case 0:
-            case 4: //DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES
+            case DIALOG_TYPE_YESNO_ANDOROID_BACKKEY_YES:
                 arrTarget = mouseTargetSelect;
                 arrTargetClicked = mouseTargetSelect_Clicked;
                 break;
