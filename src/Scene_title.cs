@@ -383,7 +383,7 @@ public class Scene_title : MonoBehaviour
                         {
                             // 終了したいかダイアログを表示する.
 					        string appQuitText = TextUtil.getTargetString("title.アプリ終了");
-                            gameObject.GetComponent<Scene_mode_base>().seqDialogProcess(2, 0, Scene_title.DIALOG_EVENT_NUM_APLICATION_END, Scene_title.DIALOG_EVENT_NUM_APLICATION_END, appQuitText);
+                            gameObject.GetComponent<Scene_mode_base>().seqDialogProcess(2, 0, Scene_title.DIALOG_EVENT_NUM_APLICATION_END, Scene_mode_base.TITLE_SECENE_NUM, appQuitText);
 
                             backKeyRepeat = true;
 
@@ -945,7 +945,7 @@ public class Scene_title : MonoBehaviour
             case 0:
                 gameObject.GetComponent<Scene_title_MouseClick>().MouseClickOn = false;
                 debugDSTableIndex = 0;
-                debugDSCount = Scene_title.DIALOG_EVENT_NUM_APLICATION_END;
+                debugDSCount = 10;
                 break;
 
             case 10:
@@ -981,7 +981,7 @@ public class Scene_title : MonoBehaviour
                     {
                             dispText = TextUtil.getTargetString(tableText);
                             model = 4;
-                            numType = Scene_title.DIALOG_EVENT_NUM_APLICATION_END;
+                            numType = 10;
                     }
                     else
                     {
@@ -993,7 +993,7 @@ public class Scene_title : MonoBehaviour
                         -1, -1,
                         dispText);
 
-                    if (numType == Scene_title.DIALOG_EVENT_NUM_APLICATION_END)
+                    if (numType == 10)
                     {
                         // プログレスあり.
                         debugProgress = 0.0f;
@@ -1022,7 +1022,7 @@ public class Scene_title : MonoBehaviour
                 if (!gameObject.GetComponent<Scene_mode_base>().Dialog_active())
                 {
                     debugDSTableIndex++;
-                    debugDSCount = Scene_title.DIALOG_EVENT_NUM_APLICATION_END;
+                    debugDSCount = 10;
                 }
                 break;
 
