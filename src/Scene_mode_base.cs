@@ -621,13 +621,13 @@ public class Scene_mode_base : MonoBehaviour
             window.transform.localScale = new Vector3(1, 0, 1);
             window.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 1.0f);
 
-            // Type 9 is the login dialog with input fields. Type TITLE_SECENE_NUM (10) uses a
+            // Type 9 is the login dialog with input fields. Type 10 uses a
             // progress bar. Only these two types create the helpers that case 4 destroys.
             if (nowDialogType == 9) {
                 m_TelvotroInputParts = new TelvotroInputParts();
                 m_TelvotroInputParts.Initialize(GetComponent<Camera>(), dialogObject.self);
             }
-            else if (nowDialogType == TITLE_SECENE_NUM) {
+            else if (nowDialogType == 10) {
                 //プログレスバー
                 m_ProgressBarCtrl = new ProgressBarController();
                 m_ProgressBarCtrl.Initialize(GameObject.Find("※プログレスBody"));
@@ -675,7 +675,7 @@ public class Scene_mode_base : MonoBehaviour
                 selectedObj.visible = false;
                 selectedObj.self.GetComponent<Renderer>().enabled = false;
                 break;
-            case 10: //TITLE_SECENE_NUM
+            case 10:
                 m_ProgressBarCtrl.Show(true, false);
                 break;
             }
@@ -834,7 +834,7 @@ public class Scene_mode_base : MonoBehaviour
                     case 2:
                         this.GetComponent<Scene_mode02_MouseClick>().eventSelect(eventNum, returnFlg);
                         break;
-                    case 10:
+                    case TITLE_SECENE_NUM:
                         this.GetComponent<Scene_title>().eventSelect(eventNum, returnFlg);
                         break;
                 }
