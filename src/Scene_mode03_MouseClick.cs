@@ -152,9 +152,8 @@ public class Scene_mode03_MouseClick : MonoBehaviour
 		m_NodeObjectArray 			= null;
 		mouseClickOn				= false;
 		nextFlg						= false;
-		// Full ray reach. Opening a page or starting a change of scene drops it to 10 (the value
-		// of MENU_LINK_BW_TWITTER), so only colliders within 10 units can be hit until
-		// prvCloseWindow sets it back.
+		// Full ray reach. Opening a page or starting a change of scene drops it to 10, so only
+		// colliders within 10 units can be hit until prvCloseWindow sets it back.
 		rayRange					= 1000;
 
 		m_DataSave					= new DataSave();
@@ -223,7 +222,7 @@ public class Scene_mode03_MouseClick : MonoBehaviour
                 backButtonFlg   = true;
                 m_NextSceneName = "Scene_mode00";
                 // This narrows the ray so no more taps register while the fade runs.
-                rayRange        = MENU_LINK_BW_TWITTER;
+                rayRange        = 10;
 
 				GetComponent<Scene_mode_base>().seqFadeOut(true);
 				return;
@@ -418,7 +417,7 @@ public class Scene_mode03_MouseClick : MonoBehaviour
 
 		// While the fade runs, clicks are switched off and the ray is shortened, so a second tap
 		// cannot pick another mode.
-		rayRange 			= MENU_LINK_BW_TWITTER;
+		rayRange 			= 10;
 		mouseClickOn 		= false;
 
 		MouseClick_MenuChange m_MenuChange = new MouseClick_MenuChange();
@@ -469,7 +468,7 @@ public class Scene_mode03_MouseClick : MonoBehaviour
 
         // Setting this before the renderers swap lets prvCloseWindow later undo the same button.
         m_OnButtonNum 	= num;
-        rayRange 		= MENU_LINK_BW_TWITTER;
+        rayRange 		= 10;
 
         GameObject.Find(mouseTargetMainMenu[m_OnButtonNum]).GetComponent<Renderer>().enabled 			= false;
         GameObject.Find(mouseTargetMainMenuSelected[m_OnButtonNum]).GetComponent<Renderer>().enabled 	= true;
