@@ -356,13 +356,13 @@ public class Scene_mode03_MouseClick : MonoBehaviour
         case "・栽培の説明:有効":
 			// The first argument indexes the button arrays (3 is the explanation of growing). The
 			// second is passed to tutorial_push as the page number.
-			prvOpenWindow(3,MENU_MAIN_TUTORIAL);
+			prvOpenWindow(MENU_TUTORIAL_SAIBAI,0);
 			break;
         case "・じいの説明:有効":
-			prvOpenWindow(4,MENU_MAIN_BACKUP);
+			prvOpenWindow(MENU_TUTORIAL_JII,1);
 			break;
         case "・図鑑の説明:有効":
-			prvOpenWindow(5,MENU_MAIN_LINK);
+			prvOpenWindow(MENU_TUTORIAL_ZUKAN,2);
 			break;
         case "・TELVOTRO_Save:有効":
 			prvSaveTELVOTRO();
