@@ -925,7 +925,7 @@ public class Scene_mode03 : MonoBehaviour {
             if (bGoToOutTopMenu == true) {
                 // ChangeMode(10) is requested before the return state is set; the state change
                 // alone would only go back to the previous menu.
-                this.GetComponent<Scene_mode03_MouseClick>().ChangeMode( 10 );	//トップ画面直行
+                this.GetComponent<Scene_mode03_MouseClick>().ChangeMode( Scene_mode_base.TITLE_SECENE_NUM );	//トップ画面直行
             }
             nextRunState = m_RetRunState;
         }

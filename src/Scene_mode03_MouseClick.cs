@@ -446,7 +446,7 @@ public class Scene_mode03_MouseClick : MonoBehaviour
 			break;
 		// 10 is the only value that leads to the title scene. An unknown number still fades, but
 		// it keeps whatever scene name was set before.
-		case 10:
+		case Scene_mode_base.TITLE_SECENE_NUM:
 			m_NextSceneName = "Scene_title";
 			break;
 		default:
