@@ -170,7 +170,7 @@ public class Scene_mode01 : MonoBehaviour
 		this.tutorialOutFlg = false;
 
 		fadeInMode = -1;
-		hitId = 0;
+		hitId = Scene_mode01.kTagId_None;
 	}
 
 	private void Awake ()
@@ -466,7 +466,7 @@ public class Scene_mode01 : MonoBehaviour
 						this.GetComponent<Scene_mode01_MouseClick>().setColliderSubMenu ();
 						this.GetComponent<Scene_mode01_MouseClick>().rayRange = 1000;
 						this.GetComponent<Scene_mode01_MouseClick>().backButtonWaitFlg = true;
-						hitId = 0;
+						hitId = Scene_mode01.kTagId_None;
 						// Every branch of the browsing loop returns to 16, which waits for hitId.
 						this.shopEventMode = 16;
 					}
@@ -489,7 +489,7 @@ public class Scene_mode01 : MonoBehaviour
 				}
 				// hitId is cleared on every pass, so a single tap is acted on only once, and taps
 				// that match no case are dropped.
-				hitId = 0;
+				hitId = Scene_mode01.kTagId_None;
 				break;
 
 			case 20:
@@ -520,7 +520,7 @@ public class Scene_mode01 : MonoBehaviour
 					this.leftPageEventFlg = false;
 					this.GetComponent<Scene_mode01_MouseClick>().arrowBusyFlag = false;
 					this.effect.pushWaitWithSecond (0);
-					this.hitId = 0;
+					this.hitId = Scene_mode01.kTagId_None;
 					this.shopEventMode = 16;
 				}
 				break;
@@ -548,7 +548,7 @@ public class Scene_mode01 : MonoBehaviour
 					this.rightPageEventFlg = false;
 					this.GetComponent<Scene_mode01_MouseClick>().arrowBusyFlag = false;
 					this.effect.pushWaitWithSecond (0);
-					this.hitId = 0;
+					this.hitId = Scene_mode01.kTagId_None;
 					this.shopEventMode = 16;
 				}
 				break;

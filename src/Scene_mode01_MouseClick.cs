@@ -616,7 +616,7 @@ public class Scene_mode01_MouseClick : MonoBehaviour
 		if(!arrowBusyFlag)
 		{
 			arrowBusyFlag = true;
-			GetComponent<Scene_mode01>().hitId=1;
+			GetComponent<Scene_mode01>().hitId=Scene_mode01.kTagId_LArrow;
 		}
 	}
 	
@@ -626,7 +626,7 @@ public class Scene_mode01_MouseClick : MonoBehaviour
 		if(!arrowBusyFlag)
 		{
 			arrowBusyFlag = true;
-			GetComponent<Scene_mode01>().hitId=2;
+			GetComponent<Scene_mode01>().hitId=Scene_mode01.kTagId_RArrow;
 		}
 	}
 	
@@ -636,7 +636,7 @@ public class Scene_mode01_MouseClick : MonoBehaviour
 		rayRange=10;
 		
 		backButtonFlg=true;
-		GetComponent<Scene_mode01>().hitId=3;
+		GetComponent<Scene_mode01>().hitId=Scene_mode01.kTagId_Back;
 		
 	}
 	
