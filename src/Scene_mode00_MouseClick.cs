@@ -828,19 +828,19 @@ public class Scene_mode00_MouseClick : MonoBehaviour {
 		m_change.currentModeStands		= currentModeStands;
 		m_change.nodeObjectArray		= nodeObjectArray;
 		switch ( num ) {
-		case 0:
+		case SCENE_MODE00_NUM:
 			m_change.onSaibaiSpriteChange();
 			nextSceneName = "Scene_mode00";
 			break;
-		case 1:
+		case SCENE_MODE01_NUM:
 			m_change.onOmiseSpriteChange();
 			nextSceneName = "Scene_mode01";
 			break;
-		case 2:
+		case SCENE_MODE02_NUM:
 			m_change.onZukanSpriteChange();
 			nextSceneName = "Scene_mode02";
 			break;
-		case 3:
+		case SCENE_MODE03_NUM:
 			m_change.onKaisetuSpriteChange();
 			nextSceneName = "Scene_mode03";
 			break;
