@@ -323,7 +323,7 @@ public class Scene_mode01_MouseClick : MonoBehaviour
 				{
 					Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 					
-					if(Physics.Raycast(ray, out hit,(float)rayRange))
+					if(Physics.Raycast(ray, out hit,rayRange))
 					{
 						// ターゲットとヒットしたコライダーをマッチングさせます
 						targetMatch(hit);

@@ -894,8 +894,8 @@ public class Scene_mode02 : MonoBehaviour
 		                                      spName, true,
 		                                      charWidth, charHeight,
 		                                      0.0f, -charWidth*0.5f, -charHeight*0.5f,
-		                                      uv_s + (float)(numChar[iLoop]-48)*uv_w, uv_t, uv_w, uv_h,
-		                                      new float[3]{224.0f-(float)iLoop*15*2,-264.0f,-100.0f},0.0f);
+		                                      uv_s + (numChar[iLoop]-48)*uv_w, uv_t, uv_w, uv_h,
+		                                      new float[3]{224.0f-iLoop*15*2,-264.0f,-100.0f},0.0f);
 			m_goCompRateList.Add(obj);
 		}
 

@@ -1262,7 +1262,7 @@ public class Scene_mode_base : MonoBehaviour
             float nSGLStage_height = 640.0f*wideScale;
             viewHeight = nSGLStage_height;
         }else{
-            float wideScale = 640.0f/(float)Screen.width;
+            float wideScale = 640.0f/Screen.width;
             float nSGLStage_height = wideScale*viewHeight;
             viewHeight  = nSGLStage_height;
         }

@@ -182,7 +182,7 @@ public class Scene_title : MonoBehaviour
         // 座標変更.
 		float axisY = 0;
 		Camera camera = GetComponent<Camera>();
-		float axisTopY = (float)Screen.height;
+		float axisTopY = Screen.height;
 
 		if( GameData.checkAspect( camera.aspect ) ){
 
@@ -443,7 +443,7 @@ public class Scene_title : MonoBehaviour
         {
             case 0:
                 mo = sceneWork.searchMotionItems(motionItems, "コンプリート表示");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
                 mov.framePosition = 0.0f;
                 sceneWork.setMotionTimer(mo);
 
@@ -455,7 +455,7 @@ public class Scene_title : MonoBehaviour
             case 1:
                 // タッチ点滅停止.
                 mo = sceneWork.searchMotionItems(motionItems, "タッチ点滅");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
                 sceneWork.removeMotionTimer(mo);
                 mov.framePosition = 35.0f;
 
@@ -468,7 +468,7 @@ public class Scene_title : MonoBehaviour
             case 2:
                 // コンプリート表示モーションの終了待ち.
                 mo = sceneWork.searchMotionItems(motionItems, "コンプリート表示");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
 
                 if (mov.framePosition >= mov.maxPositon)
                 {
@@ -485,7 +485,7 @@ public class Scene_title : MonoBehaviour
             case 4:
                 // コンプリート消す.
                 mo = sceneWork.searchMotionItems(motionItems, "コンプリート消去");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
                 mov.framePosition = 0.0f;
                 sceneWork.setMotionTimer(mo);
 
@@ -506,7 +506,7 @@ public class Scene_title : MonoBehaviour
             case 5:
                 // コンプリートを消す場合.
                 mo = sceneWork.searchMotionItems(motionItems, "コンプリート消去");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
 
                 // 終了チェック.
                 if (mov.framePosition >= mov.maxPositon)
@@ -526,7 +526,7 @@ public class Scene_title : MonoBehaviour
                     {
                         // タッチ開始.
                         mo = sceneWork.searchMotionItems(motionItems, "タッチ点滅");
-                        mov = (MotionValue)mo.m_ValueArray[0];
+                        mov = mo.m_ValueArray[0];
                         mov.framePosition = 35.0f;
                         sceneWork.setMotionTimer(mo);
 
@@ -549,7 +549,7 @@ public class Scene_title : MonoBehaviour
             case 7:
                 // フルコンプ消しにはいった.
                 mo = sceneWork.searchMotionItems(motionItems, "フルコンプ消去");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
                 mov.framePosition = 0.0f;
                 sceneWork.setMotionTimer(mo);
                 compMode++;
@@ -558,7 +558,7 @@ public class Scene_title : MonoBehaviour
             case 8:
                 // フルコンプ消去の終了待ち.
                 mo = sceneWork.searchMotionItems(motionItems, "フルコンプ消去");
-                mov = (MotionValue)mo.m_ValueArray[0];
+                mov = mo.m_ValueArray[0];
 
                 if (mov.framePosition >= mov.maxPositon)
                 {
@@ -569,7 +569,7 @@ public class Scene_title : MonoBehaviour
 
                     // タッチ点滅開始.
                     mo = sceneWork.searchMotionItems(motionItems, "タッチ点滅");
-                    mov = (MotionValue)mo.m_ValueArray[0];
+                    mov = mo.m_ValueArray[0];
                     mov.framePosition = 35.0f;
                     sceneWork.setMotionTimer(mo);
 

@@ -259,7 +259,7 @@ public class seqToTutorial : MonoBehaviour {
 				
 				rollPos = rollPos + rollmove;
 				// The position is kept in whole units.
-				rollPos = (float)Math.Round(rollPos, (int)0, MidpointRounding.AwayFromZero);
+				rollPos = (float)Math.Round(rollPos, 0, MidpointRounding.AwayFromZero);
 				
 				if( rollPos < 0.0f )
 				{ 
@@ -296,7 +296,7 @@ public class seqToTutorial : MonoBehaviour {
 				{
                     //ドラッグ終了
 					rollPos = rollPos + rollmove;
-					rollPos = (float)Math.Round(rollPos, (int)0, MidpointRounding.AwayFromZero);
+					rollPos = (float)Math.Round(rollPos, 0, MidpointRounding.AwayFromZero);
 					
 					if( rollPos < 0.0f )
 					{ 
