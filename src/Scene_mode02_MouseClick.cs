@@ -754,7 +754,7 @@ public class Scene_mode02_MouseClick : MonoBehaviour
 		setColliderTarget(mouseTargetComp2);
 		// "・フルコンブ戻る選択" is already in mouseTargetComp2, so if it is being drawn it now has two
 		// colliders. A single removeColliderMouseTargetComp2 call leaves one behind.
-		BoxCollider box = GameObject.Find("・フルコンブ戻る選択").AddComponent<BoxCollider>();
+		GameObject.Find("・フルコンブ戻る選択").AddComponent<BoxCollider>();
 	}
 	// コンプリートのコライダを外す
 	public void removeColliderMouseTargetComp2(){
