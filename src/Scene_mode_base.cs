@@ -103,7 +103,7 @@ public class Scene_mode_base : MonoBehaviour
     private GameObject m_textWork = null;
 
     //ダイアログ文字表示用
-    private GameObject textTest2;
+    private GameObject dialogText;
 
      //ダイアログテキスト入力
     private TelvotroInputParts m_TelvotroInputParts = null;
@@ -147,7 +147,7 @@ public class Scene_mode_base : MonoBehaviour
         eventNum = 0;
         tg = null;
         m_textWork = null;
-        textTest2 = null;
+        dialogText = null;
         m_TelvotroInputParts = null;
         m_ProgressBarCtrl = null;
 
@@ -396,7 +396,7 @@ public class Scene_mode_base : MonoBehaviour
     }
 
     public void manualChangeText(string i_Text) {
-        TextUtil.setCanvasText(textTest2, i_Text);
+        TextUtil.setCanvasText(dialogText, i_Text);
     }
 
     /// <summary>
@@ -607,16 +607,16 @@ public class Scene_mode_base : MonoBehaviour
             window.transform.localScale = new Vector3(1, 1, 1);
 
             //テキスト部分の生成
-            textTest2 = Instantiate(Resources.Load("prefabs/Canvas/Canvas")) as GameObject;
-            TextUtil.setupTextCanvas(textTest2);
-            TextUtil.setCanvasText(textTest2, nowDispString);
-            textTest2.transform.SetParent(window.transform);
+            dialogText = Instantiate(Resources.Load("prefabs/Canvas/Canvas")) as GameObject;
+            TextUtil.setupTextCanvas(dialogText);
+            TextUtil.setCanvasText(dialogText, nowDispString);
+            dialogText.transform.SetParent(window.transform);
             // The text sits 10 units in front of the window on z so that it draws over the window.
-            textTest2.transform.position = new Vector3(0.0f, 12.0f, window.transform.position.z - 10.0f);
+            dialogText.transform.position = new Vector3(0.0f, 12.0f, window.transform.position.z - 10.0f);
 
             // The text stays hidden until case 1 turns it on. A text block would otherwise show at
             // full size over the flattened window.
-            textTest2.SetActive(false);
+            dialogText.SetActive(false);
 
             window.transform.localScale = new Vector3(1, 0, 1);
             window.GetComponent<Renderer>().material.color = new Color(1, 1, 1, 1.0f);
@@ -702,8 +702,8 @@ public class Scene_mode_base : MonoBehaviour
         case 1:
             // Switching the text off and on every frame during the entry motion re-applies the
             // canvas state while the parent scale is changing.
-            textTest2.SetActive(false);
-            textTest2.SetActive(true);
+            dialogText.SetActive(false);
+            dialogText.SetActive(true);
 
             //アニメーションのフレーム送りはupdateで行う
             work = sceneWork.searchMotionItems(motionItemsDialog, "登場");
@@ -802,7 +802,7 @@ public class Scene_mode_base : MonoBehaviour
                     m_TelvotroInputParts.UpdateScale(new Vector3(0.0f, 0.0f, 0.0f));
                 }
 
-                Destroy(textTest2);
+                Destroy(dialogText);
 
                 if (m_TelvotroInputParts != null) {
                     m_TelvotroInputParts.Destroy();
