@@ -531,14 +531,14 @@ public class Scene_mode02 : MonoBehaviour
 	}
 
 	void visibleTrue(string[] targetArray){
-		foreach(string daster in targetArray){
-			GameObject.Find(daster).GetComponent<Renderer>().enabled = true;
+		foreach(string target in targetArray){
+			GameObject.Find(target).GetComponent<Renderer>().enabled = true;
 		}
 	}
 
 	void visibleFalse(string[] targetArray){
-		foreach(string daster in targetArray){
-			GameObject.Find(daster).GetComponent<Renderer>().enabled = false;
+		foreach(string target in targetArray){
+			GameObject.Find(target).GetComponent<Renderer>().enabled = false;
 		}
 	}
 
