@@ -143,8 +143,8 @@ public class Scene_mode02 : MonoBehaviour
 		animJson	    = (TextAsset)Resources.Load("common_number", typeof(TextAsset));    
 		initTable.animData = new RaAnimData();                               
 		initTable.animData.initializeFromJson(animJson.text, 2.0f);          
-		Texture typeAsset4 = (Texture)Resources.Load (LocalizeUtil.localizeApp ("common/common"), typeof(Texture));
-		initTable.texture = typeAsset4;
+		Texture numberTexture = (Texture)Resources.Load (LocalizeUtil.localizeApp ("common/common"), typeof(Texture));
+		initTable.texture = numberTexture;
 		initTableList.Add(initTable) ;
 		PMNumberManager.initialize(-200, initTableList);
 
