@@ -140,13 +140,13 @@ public class seqToTutorial : MonoBehaviour {
 			MeshManager.InitParam temp  = new MeshManager.InitParam();
 			MeshManager.InitParam temp2 = new MeshManager.InitParam();
 
-			Texture light                   = CreateGameObject.GetCacheTexture(modeFrame);
-			temp.texture                    = light;
+			Texture frameTexture            = CreateGameObject.GetCacheTexture(modeFrame);
+			temp.texture                    = frameTexture;
 			temp.name                       = "base";
 			Param.Add(temp);
 
-			Texture light2                  = CreateGameObject.GetCacheTexture(modeMessage);
-			temp2.texture                   = light2;
+			Texture tutorialTexture         = CreateGameObject.GetCacheTexture(modeMessage);
+			temp2.texture                   = tutorialTexture;
 			temp2.name                      = "tutorial";
 			Param.Add(temp2);
 			
