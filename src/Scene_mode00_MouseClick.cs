@@ -423,35 +423,35 @@ public class Scene_mode00_MouseClick : MonoBehaviour {
 							// foodMoney is indexed by foodType 1..5; index 0 is padding. For
 							// example food 2 costs 50, so with 120 money the purchase leaves 70.
 							if( foodMoney[foodType] <= gameData.money ){
-								string type = string.Empty;
-								string type2 = string.Empty;
+								string selectedName = string.Empty;
+								string enabledName = string.Empty;
 								switch( foodType ){
 								case 1:
-									type = "・フード_1:選択";
-									type2 = "・フード_1:有効";
+									selectedName = "・フード_1:選択";
+									enabledName = "・フード_1:有効";
 									break;
 								case 2:
-									type = "・フード_2:選択";
-									type2 = "・フード_2:有効";
+									selectedName = "・フード_2:選択";
+									enabledName = "・フード_2:有効";
 									break;
 								case 3:
-									type = "・フード_3:選択";
-									type2 = "・フード_3:有効";
+									selectedName = "・フード_3:選択";
+									enabledName = "・フード_3:有効";
 									break;
 								case 4:
-									type = "・フード_4:選択";
-									type2 = "・フード_4:有効";
+									selectedName = "・フード_4:選択";
+									enabledName = "・フード_4:有効";
 									break;
 								case 5:
-									type = "・フード_5:選択";
-									type2 = "・フード_5:有効";
+									selectedName = "・フード_5:選択";
+									enabledName = "・フード_5:有効";
 									break;
 								}
 								// All buttons go back to the enabled look before the chosen one is
 								// shown as selected, so only one food ever looks selected.
 								resetFeedButton();
-								GameObject.Find(type).GetComponent<Renderer>().enabled = true;
-								GameObject.Find(type2).GetComponent<Renderer>().enabled = false;
+								GameObject.Find(selectedName).GetComponent<Renderer>().enabled = true;
+								GameObject.Find(enabledName).GetComponent<Renderer>().enabled = false;
 								GetComponent<Scene_mode00>().gameData.setFeedType( foodType );
 								int moneyBuf = gameData.money - foodMoney[foodType];
 								gameData.setMoney( moneyBuf );
