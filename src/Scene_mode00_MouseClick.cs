@@ -328,8 +328,8 @@ public class Scene_mode00_MouseClick : MonoBehaviour {
 					break;
 				case 3:
 					//もう一度読むダイアログ表示
-					string text1 = TextUtil.getTargetString("mode00.再度読む");
-					GetComponent<Scene_mode_base>().seqDialogProcess(2, 2, -1, -1, text1 );
+					string rereadText = TextUtil.getTargetString("mode00.再度読む");
+					GetComponent<Scene_mode_base>().seqDialogProcess(2, 2, -1, -1, rereadText );
 					tutorialMode++;
 					break;
 				case 4:
@@ -457,8 +457,8 @@ public class Scene_mode00_MouseClick : MonoBehaviour {
 								gameData.setMoney( moneyBuf );
 								DialogMode = 99;
 							}else{
-								string text1 = TextUtil.getTargetString("mode00.Np不足");
-								GetComponent<Scene_mode_base>().seqDialogProcess(2, 2, -1, -1, text1 );
+								string noMoneyText = TextUtil.getTargetString("mode00.Np不足");
+								GetComponent<Scene_mode_base>().seqDialogProcess(2, 2, -1, -1, noMoneyText );
 								DialogMode++;
 							}
 						}else{
