@@ -907,9 +907,9 @@ public class Scene_mode_base : MonoBehaviour
     private void setJointIntoArrayList(ArrayList motionItemsDialog, string motionName, string targetName) {
 
         MotionModel work = sceneWork.searchMotionItems(motionItemsDialog, motionName);
-        MotionJoint tmp = work.m_JointArray[0];
+        MotionJoint sourceJoint = work.m_JointArray[0];
         MotionJoint mj = new MotionJoint();
-        mj.curves = tmp.curves;
+        mj.curves = sourceJoint.curves;
         mj.bindName = targetName;
         work.m_JointArray.Add(mj);
     }
