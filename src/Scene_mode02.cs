@@ -1145,10 +1145,10 @@ public class Scene_mode02 : MonoBehaviour
 		case 6:
 			// The click is consumed once. 1 is the banner and 3 is the back button. Any other
 			// value keeps waiting in this state.
-			int settmp = clicktype;
+			int clickedType = clicktype;
 			clicktype = 0;
 			
-			switch(settmp){
+			switch(clickedType){
 			case 1:
 				{
 					GameObject go = GameObject.Find ("・図鑑クリアバナー:選択");
